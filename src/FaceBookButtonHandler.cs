@@ -1,0 +1,37 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+public class FaceBookButtonHandler : MonoBehaviour
+{
+	private static Dictionary<string, int> bp;
+	
+    private void OnPress(bool isDown)
+    {
+        if (isDown)
+            return;
+        string name = base.gameObject.name;
+        if (name != null)
+        {
+		switch(name) {
+			case "InviteProfile":
+				FaceBookBridge.fbBridge.SendInvites();
+				break;
+			case "FeedTeam":
+				FaceBookBridge.fbBridge.TeamFeedPost();
+				break;
+			case "FeedCowork":
+				FaceBookBridge.fbBridge.CoworkFeedPost();
+				break;
+			case "TwitterProfile":
+				TwitterHandler.ShareToTwitterWrenches();
+				break;
+			case "TwitterTeam":
+				TwitterHandler.ShareToTwitterTeam();
+				break;
+			case "TwitterCowork":
+				TwitterHandler.ShareToTwitterCowork();
+				break;
+		}
+        }
+    }
+}

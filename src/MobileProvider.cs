@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class MobileProvider
+{
+    public static string GetMobileId()
+    {
+        return SystemInfo.deviceUniqueIdentifier;
+    }
+}
