@@ -8,6 +8,10 @@ public class BackButtonGame : MonoBehaviour
 
     private void Update()
     {
+        if (Input.GetKeyDown(KeyCode.Escape))
+        {
+            PressedBackButton();
+        }
     }
 
     private void PressedBackButton()

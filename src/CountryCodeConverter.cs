@@ -37,7 +37,7 @@ public class CountryCodeConverter : MonoBehaviour
 	public static void CreateHashSet() {
 		countryCodeName.Add("AD", "Andorra");
 		countryCodeName.Add("AE", "United Arab Emirates");
-		countryCodeName.Add("", "Afghanistan");
+		countryCodeName.Add("AF", "Afghanistan");
 		countryCodeName.Add("AG", "Antigua and Barbuda");
 		countryCodeName.Add("AI", "Anguilla");
 		countryCodeName.Add("AL", "Albania");

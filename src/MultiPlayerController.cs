@@ -102,7 +102,7 @@ public class MultiPlayerController : MonoBehaviour
 
 	public void SetStart()
 	{
-		if(playerComingFrom == ComingFrom.menuScene || playerComingFrom == ComingFrom.singlePlayerGame)
+		if(playerComingFrom == ComingFrom.mainMenu || playerComingFrom == ComingFrom.singlePlayerGame)
 		{
 			MultiPlayerGUI.instance.SetMultiPlayerChallangesVisability(false);
 			MultiPlayerGUI.instance.SetSinglePlayerMissionHolderVisability(true);
@@ -165,7 +165,7 @@ public class MultiPlayerController : MonoBehaviour
 					shouldInvokeReset = true;
 				}
 				
-				if(CachedMedalList.medalEntrysGlobal.Count > 0)
+				if(CachedMedalList.medalEntrysLocal.Count > 0)
 				{
 					CachedMedalList.SetMyLocalEntry();
 				}
