@@ -151,7 +151,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 	{
 		const string Secret = "flying-standin";
 		static readonly PrefsFile file = new PrefsFile("obscuredprefs.txt", new Func<string, string, string>[] { Encrypt, Decrypt });
-		internal static void Unload() { file.Unload(); }
 
 		static string Encrypt(string key, string value)
 		{

@@ -56,5 +56,4 @@ public static class FB
 		if (callback != null) callback(new FBResult("feed posted: " + link + " " + linkDescription));
 	}
 
-	internal static void Reset() { IsInitialized = false; IsLoggedIn = false; }
 }

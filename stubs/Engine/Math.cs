@@ -241,7 +241,7 @@ namespace UnityEngine
 
 	public static class Random
 	{
-		// Fixed seed so that runs repeat; StandIn.Engine.Reset seeds it again.
+		// Fixed seed so that runs repeat.
 		internal static System.Random rng = new System.Random(12345);
 		public static int Range(int min, int max) { return max <= min ? min : rng.Next(min, max); }
 		public static float Range(float min, float max) { return min + (float)rng.NextDouble() * (max - min); }

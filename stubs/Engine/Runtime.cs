@@ -123,22 +123,6 @@ namespace StandIn
 		// ---- input from the host ----------------------------------------------------------------
 		public static void PressKey(KeyCode key) { Input.keysDown.Add(key); }
 		public static void Touch(Vector2 screen) { Input.touches.Add(new UnityEngine.Touch { position = screen, fingerId = Input.touches.Count, phase = TouchPhase.Began }); }
-		public static void Click(Vector2 screen) { Input.mouseDown.Add(0); Input.mousePosition = screen; }
-
-		/// <summary>Destroys every object at once and sets the clock, the random numbers and the quit flag back (for tests).</summary>
-		public static void Reset()
-		{
-			foreach (GameObject go in objects.ToList()) if (go.transform.parentT == null) DestroyNow(go);
-			objects.Clear(); behaviours.Clear(); coroutines.Clear(); invokes.Clear(); toDestroy.Clear(); batches.Clear();
-			frame = 0; time = 0; pendingScene = null; loadedLevel = ""; QuitRequested = false;
-			UnityEngine.Random.rng = new System.Random(12345);
-			Input.ClearFrame();
-			afterFrame = null;
-			AdMobAndroid.interstitialReady = false;
-			FB.Reset();
-			Resources.cache.Clear();
-			PlayerPrefs.Unload(); CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.Unload();
-		}
 
 		// ---- objects ----------------------------------------------------------------------------
 		internal static void Register(GameObject go) { objects.Add(go); }

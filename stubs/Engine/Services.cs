@@ -124,7 +124,6 @@ namespace UnityEngine
 	public static class PlayerPrefs
 	{
 		static readonly PrefsFile file = new PrefsFile("playerprefs.txt", null);
-		internal static void Unload() { file.Unload(); }
 		public static int GetInt(string key) { return GetInt(key, 0); }
 		public static int GetInt(string key, int defaultValue) { string v = file.Get(key); int i; return v != null && int.TryParse(v, NumberStyles.Integer, CultureInfo.InvariantCulture, out i) ? i : defaultValue; }
 		public static void SetInt(string key, int value) { file.Set(key, value.ToString(CultureInfo.InvariantCulture)); }
@@ -151,7 +150,6 @@ namespace UnityEngine
 			if (codec != null) { encode = codec[0]; decode = codec[1]; }
 		}
 		string PathNow { get { return Path.Combine(Engine.DataPath, fileName); } }
-		public void Unload() { values = null; loadedFrom = null; }
 
 		Dictionary<string, string> Values
 		{
