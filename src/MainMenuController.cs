@@ -159,6 +159,7 @@ public class MainMenuController : MonoBehaviour
     public void DestroyQuitGame()
     {
         QuitGameGUI.SetActive(false);
+        isShowingQuitgame = false;
     }
 
     public void QuitGame()
