@@ -43,7 +43,24 @@ public static class Harness
     }
 
     // Runs the host on the given save folder with the commands, one a line, and returns what it printed.
-    public static string Play(string saveFolder, params string[] commands)
+    public static string PlayIn(string saveFolder, params string[] commands)
+    {
+        return Run(saveFolder, false, commands);
+    }
+
+    // The same on a new save folder.
+    public static string Play(params string[] commands)
+    {
+        return Run(NewSaveFolder(), false, commands);
+    }
+
+    // The host with every request failing (a proxy that does not answer); only that process is affected.
+    public static string PlayOffline(string saveFolder, params string[] commands)
+    {
+        return Run(saveFolder, true, commands);
+    }
+
+    static string Run(string saveFolder, bool offline, string[] commands)
     {
         EnsureServer();
         var psi = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Host.dll") + "\" \"" + saveFolder + "\"")
@@ -53,6 +70,12 @@ public static class Harness
             RedirectStandardError = true,
             WorkingDirectory = AppContext.BaseDirectory,
         };
+        if (offline)
+        {
+            psi.Environment["HTTP_PROXY"] = "http://127.0.0.1:9";
+            psi.Environment.Remove("NO_PROXY");
+            psi.Environment.Remove("no_proxy");
+        }
         using (var p = Process.Start(psi))
         {
             var err = p.StandardError.ReadToEndAsync();
@@ -68,10 +91,5 @@ public static class Harness
             }
             return output.Result + err.Result;
         }
-    }
-
-    public static string Play(params string[] commands)
-    {
-        return Play(NewSaveFolder(), commands);
     }
 }
