@@ -111,6 +111,8 @@ public class MultiplayerMenuJobsTests
         string output = Harness.Play(S("press ButtonPlay", Name(name), "press ButtonSinglePlayer", ClearMission1.Skip(1), "press ButtonTopList", "show",
             "press TopListLang", "show", "press TopListTeam", "show"));
         Assert.Contains("[33FF33]1  <- [-]", Shown(output, "TopListMedals")[0]);
+        var counts = Regex.Matches(Shown(output, "TopListMedals")[0].Replace("[33FF33]", ""), @"\d+").Select(m => int.Parse(m.Value)).ToList();
+        Assert.Equal(counts.OrderByDescending(c => c), counts); // the server's list comes best first
         Assert.Contains(". " + name + " [-]", Shown(output, "TopListNames")[0]);
         Assert.Equal(new[] { "World Ranking", "US & English speaking", "Weekly World Cup" }, Shown(output, "ListTopLabel"));
         Assert.Contains(". " + name + " [-]", Shown(output, "TopListNames")[1]);
