@@ -13,17 +13,6 @@ public class GameJobsTests
     static readonly string[] Goals = { "trigger Goal1", "trigger Goal2", "trigger Goal3" };
     static readonly string[] Crash = { "trigger Pole", "wait 1" };
 
-    static string[] S(params object[] parts)
-    {
-        var list = new List<string>();
-        foreach (object p in parts)
-        {
-            if (p is string s) list.Add(s);
-            else list.AddRange((IEnumerable<string>)p);
-        }
-        return list.ToArray();
-    }
-
     static string[] Name(string name)
     {
         return new[] { "press ButtonPlay", "press ButtonChallanges", "type NameInput " + name, "press ButtonOkName" };
@@ -64,7 +53,7 @@ public class GameJobsTests
     [Fact]
     public void Job17_Fly()
     {
-        string o = Harness.Play(S(Level1, "down Throttle", "wait 0.5", "show", "up Throttle",
+        string o = Harness.Play(Harness.Commands(Level1, "down Throttle", "wait 0.5", "show", "up Throttle",
             "down JoystickLeft", "drag JoystickLeft 0 50", "down Throttle", "wait 1", "show",
             "up Throttle", "wait 0.2", "show", "up JoystickLeft", "show"));
         var p = Planes(o);
@@ -77,7 +66,7 @@ public class GameJobsTests
     [Fact]
     public void Job18_Clock()
     {
-        string o = Harness.Play(S(Level1, Fly, Goals, "wait 3.5", "press Button_MainMenu", "press ButtonOkFreewrench",
+        string o = Harness.Play(Harness.Commands(Level1, Fly, Goals, "wait 3.5", "press Button_MainMenu", "press ButtonOkFreewrench",
             "press 5", "show", "press mark0", Fly, "wait 2", "show", "press mark1", "wait 15", "wait 1", "show",
             "press Wrenchbutton", "press mark2", "press DieSPButton", "show"));
         Assert.Contains("label label_time: 17.00", Part(o, null, "mark0"));
@@ -92,11 +81,11 @@ public class GameJobsTests
     [Fact]
     public void Job19_Crash()
     {
-        var script = new List<string>(S(Level1, Fly, "up Throttle", "wait 3", "show", "press DieSPButton", "show", "press mark1"));
+        var script = new List<string>(Harness.Commands(Level1, Fly, "up Throttle", "wait 3", "show", "press DieSPButton", "show", "press mark1"));
         string[] killers = { "Pole", "Tower", "ScreenEnd", "MovingPole" };
         for (int i = 2; i <= 13; i++)
             script.AddRange(new[] { "trigger " + killers[i % 4], "wait 1", "press DieSPButton" });
-        script.AddRange(S("press mark13", Crash, "show"));
+        script.AddRange(Harness.Commands("press mark13", Crash, "show"));
         string o = Harness.Play(script.ToArray());
 
         string slow = Part(o, null, "mark1");
@@ -111,7 +100,7 @@ public class GameJobsTests
     [Fact]
     public void Job20_RepairWithWrench()
     {
-        string o = Harness.Play(S(Level1, "down JoystickLeft", "drag JoystickLeft 0 50", "down Throttle", "wait 1",
+        string o = Harness.Play(Harness.Commands(Level1, "down JoystickLeft", "drag JoystickLeft 0 50", "down Throttle", "wait 1",
             "show", Crash, "show", "press Wrenchbutton", "show", "press mark1",
             "up JoystickLeft", "touch 350 500", "show", "trigger Tower", "down JoystickLeft", "down Throttle", "show", "press mark2",
             "up Throttle", "up JoystickLeft", "touch 350 500", "press KeepSpeedCheckBox", "down JoystickLeft", "down Throttle", "show",
@@ -137,7 +126,7 @@ public class GameJobsTests
     public void Job21_SinglePlayerLevelCleared()
     {
         string name = Harness.UniqueName("sp");
-        string o = Harness.Play(S(Name(name), "press ButtonSinglePlayer", "press 1", "press ButtonOkTutorial1", "press ButtonOkTutorialKill",
+        string o = Harness.Play(Harness.Commands(Name(name), "press ButtonSinglePlayer", "press 1", "press ButtonOkTutorial1", "press ButtonOkTutorialKill",
             Fly, Goals, "wait 3.5", "show", "press Button_PlayAgain", "press mark1", Fly, Goals, "wait 3.5", "show",
             "press Button_MainMenu", "press mark2", "press ButtonOkFreewrench", "show", "press 1", Fly, Goals, "wait 3.5",
             "press mark3", "press Button_MainMenu", "press ButtonOkFreewrench", "press ButtonTopList", "wait 1", "show"));
@@ -159,9 +148,9 @@ public class GameJobsTests
     public void Job22_CoopLevelCleared()
     {
         string mate = Harness.UniqueName("mate"), me = Harness.UniqueName("me");
-        Harness.Play(S(Name(mate), "press 1001", "press ButtonOkTutorial1", "press ButtonOkTutorialKill", Fly, Goals, "wait 1"));
+        Harness.Play(Harness.Commands(Name(mate), "press 1001", "press ButtonOkTutorial1", "press ButtonOkTutorialKill", Fly, Goals, "wait 1"));
         string folder = Harness.NewSaveFolder();
-        string o = Harness.PlayIn(folder, S(Name(me), "press 1001", "press ButtonOkTutorial1", "press ButtonOkTutorialKill",
+        string o = Harness.PlayIn(folder, Harness.Commands(Name(me), "press 1001", "press ButtonOkTutorial1", "press ButtonOkTutorialKill",
             "down JoystickLeft", "down Throttle", "wait 27", Goals, "wait 1", "show", "press OkTutCowork", "wait 5", "show",
             "press Button_Addfriend", "press mark1", "type FriendNameInput " + me, "press Button_SearchFriend", "show",
             "type FriendNameInput " + Harness.UniqueName("nobody"), "press Button_SearchFriend", "show",
@@ -189,7 +178,7 @@ public class GameJobsTests
         Assert.Contains("label label_FriendBestTime_desc: No teammate", removed);
         Assert.Contains("button Button_Addfriend (enabled)", removed);
 
-        var tries = new List<string>(S("press ButtonPlay", "press ButtonOkFreewrench", "press ButtonChallanges", "press 1001", Crash,
+        var tries = new List<string>(Harness.Commands("press ButtonPlay", "press ButtonOkFreewrench", "press ButtonChallanges", "press 1001", Crash,
             "press Button_DuoMenu", "wait 1", "show", "press Button_Addfriend", "press mark4"));
         for (int i = 0; i < 16; i++)
             tries.Add("press Button_SearchFriend");
@@ -203,7 +192,7 @@ public class GameJobsTests
     [Fact]
     public void Job23_BuyWrenches()
     {
-        string o = Harness.Play(S(Level1, Crash, "press BuyWrenches", "show", "press mark1", "press 20", "press 500",
+        string o = Harness.Play(Harness.Commands(Level1, Crash, "press BuyWrenches", "show", "press mark1", "press 20", "press 500",
             "press BuyWrenchClose", "show"));
         string panel = Part(o, null, "mark1");
         Assert.Contains("label label_price: 20 wrenches  0.99 USD", panel);
@@ -216,7 +205,7 @@ public class GameJobsTests
     [Fact]
     public void Job24_InGameQuit()
     {
-        string o = Harness.Play(S(Level1, Fly, "key escape", "show", "press mark1", Crash, "press Wrenchbutton",
+        string o = Harness.Play(Harness.Commands(Level1, Fly, "key escape", "show", "press mark1", Crash, "press Wrenchbutton",
             "key escape", "show", "press mark2", "press Button_NoQuit", "show", "press mark3", "key escape", "press Button_YesQuit", "show"));
         Assert.DoesNotContain("Go to main menu?", Part(o, null, "mark1"));
         Assert.Contains("label label_goToMainMenu: Go to main menu?", Part(o, "mark1", "mark2"));
@@ -231,7 +220,7 @@ public class GameJobsTests
     public void Job25_Tutorials()
     {
         string folder = Harness.NewSaveFolder();
-        string o = Harness.PlayIn(folder, S("press ButtonPlay", "press 1", "show", "press ButtonOkTutorial1", "show",
+        string o = Harness.PlayIn(folder, Harness.Commands("press ButtonPlay", "press 1", "show", "press ButtonOkTutorial1", "show",
             "press ButtonOkTutorialKill", "press mark1", Crash, "show", "press Wrenchbutton", "show",
             "press mark2", "down JoystickLeft", "down Throttle", "show"));
         string start = Part(o, null, "mark1");
@@ -243,7 +232,7 @@ public class GameJobsTests
         Assert.Equal(1, Count(crash, "label label_tutorialWrench2:"));
         Assert.DoesNotContain("label_tutorial", After(o, "mark2"));
 
-        string again = Harness.PlayIn(folder, S("press ButtonPlay", "press ButtonOkFreewrench", "press 1", "show",
+        string again = Harness.PlayIn(folder, Harness.Commands("press ButtonPlay", "press ButtonOkFreewrench", "press 1", "show",
             Crash, "press Wrenchbutton", "show"));
         Assert.DoesNotContain("label_tutorial", again);
         Assert.Contains("toggle KeepSpeedCheckBox: off", again);
@@ -253,7 +242,7 @@ public class GameJobsTests
     [Fact]
     public void Laps_ClearOnlyAtTheEndOfTheLastLap()
     {
-        string o = Harness.Play(S(Level1, Fly, Goals, "wait 3.5", "press Button_MainMenu", "press ButtonOkFreewrench",
+        string o = Harness.Play(Harness.Commands(Level1, Fly, Goals, "wait 3.5", "press Button_MainMenu", "press ButtonOkFreewrench",
             "press 3", "press mark0", "press ButtonOkTutorialLaps", Fly, "trigger Goal2", "trigger Goal3", "show", "press mark1",
             Goals, "show", "press mark2", Goals, "show", "press mark3", Goals, "wait 3.5", "show"));
         Assert.Contains("label lapslabel: 3", Part(o, "mark0", "mark1"));

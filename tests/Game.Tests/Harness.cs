@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Threading;
@@ -40,6 +41,18 @@ public static class Harness
         string dir = Path.Combine(Path.GetTempPath(), "flyinggame-tests", Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(dir);
         return dir;
+    }
+
+    // One script from commands and lists of commands.
+    public static string[] Commands(params object[] parts)
+    {
+        var list = new List<string>();
+        foreach (object p in parts)
+        {
+            if (p is string s) list.Add(s);
+            else list.AddRange((IEnumerable<string>)p);
+        }
+        return list.ToArray();
     }
 
     // Runs the host on the given save folder with the commands, one a line, and returns what it printed.

@@ -26,11 +26,6 @@ public class MultiplayerMenuJobsTests
         return new[] { "press ButtonChallanges", "type NameInput " + name, "press ButtonOkName" };
     }
 
-    static string[] S(params object[] parts)
-    {
-        return parts.SelectMany(p => p as System.Collections.Generic.IEnumerable<string> ?? new[] { (string)p }).ToArray();
-    }
-
     // The values a label had at each `show`.
     static string[] Shown(string output, string label)
     {
@@ -69,7 +64,7 @@ public class MultiplayerMenuJobsTests
     [Fact]
     public void Job07_SinglePlayerMissions()
     {
-        string output = Harness.Play(S("press ButtonPlay", "show", ClearMission1, "show", "press 6", "press 2", "show"));
+        string output = Harness.Play(Harness.Commands("press ButtonPlay", "show", ClearMission1, "show", "press 6", "press 2", "show"));
         Assert.Contains("button 1 (enabled)\nbutton 2 (disabled)", output);
         Assert.Contains("label MedalCount: 1\nbutton 1 (enabled)\nbutton 2 (enabled)", output);
         Assert.Contains("button 5 (enabled)\nbutton 6 (disabled)", output);
@@ -81,7 +76,7 @@ public class MultiplayerMenuJobsTests
     public void Job08_CoopChallenges()
     {
         string name = Harness.UniqueName("co");
-        string output = Harness.Play(S("press ButtonPlay", "press ButtonChallanges", "show", "type NameInput " + name, "press ButtonOkName", "show", "press 1001", "show"));
+        string output = Harness.Play(Harness.Commands("press ButtonPlay", "press ButtonChallanges", "show", "type NameInput " + name, "press ButtonOkName", "show", "press 1001", "show"));
         string beforeName = output.Substring(0, output.IndexOf("input NameInput"));
         Assert.Contains("label label_nameTitle: Name your pilot", output);
         Assert.DoesNotContain("button 1001", beforeName);
@@ -94,13 +89,13 @@ public class MultiplayerMenuJobsTests
     public void Job09_NameAPilot()
     {
         string name = Harness.UniqueName("aa");
-        Harness.Play(S(ClearMission1, Name(name)));
+        Harness.Play(Harness.Commands(ClearMission1, Name(name)));
         string list = Server("medal", "code=830");
         var scores = Regex.Match(list, @"^\[\[([^\]]*)\]").Groups[1].Value.Split(',');
         var names = Regex.Match(list, @"\],\[([^\]]*)\]").Groups[1].Value.Split(',');
         Assert.Equal("1", scores[Array.IndexOf(names, "\"" + name + "\"")]);
 
-        string again = Harness.Play(S("press ButtonPlay", Name(name), "show"));
+        string again = Harness.Play(Harness.Commands("press ButtonPlay", Name(name), "show"));
         Assert.Contains("label rlab: Pilot name already exists", again);
     }
 
@@ -108,7 +103,7 @@ public class MultiplayerMenuJobsTests
     public void Job10_Leaderboards()
     {
         string name = Harness.UniqueName("aa");
-        string output = Harness.Play(S("press ButtonPlay", Name(name), "press ButtonSinglePlayer", ClearMission1.Skip(1), "press ButtonTopList", "show",
+        string output = Harness.Play(Harness.Commands("press ButtonPlay", Name(name), "press ButtonSinglePlayer", ClearMission1.Skip(1), "press ButtonTopList", "show",
             "press TopListLang", "show", "press TopListTeam", "show"));
         Assert.Contains("[33FF33]1  <- [-]", Shown(output, "TopListMedals")[0]);
         var counts = Regex.Matches(Shown(output, "TopListMedals")[0].Replace("[33FF33]", ""), @"\d+").Select(m => int.Parse(m.Value)).ToList();
@@ -123,7 +118,7 @@ public class MultiplayerMenuJobsTests
     public void Job11_Profile()
     {
         string name = Harness.UniqueName("pr");
-        string output = Harness.Play(S("press ButtonPlay", Name(name), "press Profile", "show"));
+        string output = Harness.Play(Harness.Commands("press ButtonPlay", Name(name), "press Profile", "show"));
         Assert.Contains("label NameProfile: Name: " + name + "\nlabel TeamProfile: Team: -\nlabel CoworkProfile: Teammate: -\nlabel WrenchesProfile: 3", output);
         Assert.DoesNotContain("PromoteWrenches", output);
     }
@@ -133,7 +128,7 @@ public class MultiplayerMenuJobsTests
     {
         string friend = Harness.UniqueName("fr");
         Assert.Equal("100", Server("flyinggame", "name=" + friend + "&lang=English"));
-        string output = Harness.Play(S("press ButtonPlay", Name(Harness.UniqueName("gv")), "press Profile", "type GiveWrenchInput " + friend, "press GiveAwayButton", "show"));
+        string output = Harness.Play(Harness.Commands("press ButtonPlay", Name(Harness.UniqueName("gv")), "press Profile", "type GiveWrenchInput " + friend, "press GiveAwayButton", "show"));
         Assert.Contains("label GiveAwayResponse: You have recivied 2 wrenches!", output);
         Assert.Contains("label WrenchesProfile: 5", output);
         Assert.Equal("100;2", Server("invite", "code=910&name=" + friend));
@@ -143,7 +138,7 @@ public class MultiplayerMenuJobsTests
     public void Job13_CollectWrenches()
     {
         string folder = Harness.NewSaveFolder(), name = Harness.UniqueName("cl");
-        Harness.PlayIn(folder, S("press ButtonPlay", Name(name)));
+        Harness.PlayIn(folder, Harness.Commands("press ButtonPlay", Name(name)));
         Assert.Equal("100", Server("invite", "code=900&id=" + Guid.NewGuid() + "&nameToGiveTo=" + name));
         string output = Harness.PlayIn(folder, "press ButtonPlay", "press Profile", "press CollectButton", "show");
         Assert.Contains("label WrenchesProfile: 5\n", output);
@@ -175,7 +170,7 @@ public class MultiplayerMenuJobsTests
         InProcess.Init();
         string folder = Harness.NewSaveFolder();
         InFolder(folder, () => { ObscuredPrefs.SetInt("CurrentWc", week % 12 + 1); ObscuredPrefs.SetInt("BestWc", 77); return 0; });
-        string output = Harness.PlayIn(folder, S("press ButtonPlay", Name(Harness.UniqueName("wc")), "press ButtonWorldCup", "show"));
+        string output = Harness.PlayIn(folder, Harness.Commands("press ButtonPlay", Name(Harness.UniqueName("wc")), "press ButtonWorldCup", "show"));
         Assert.Contains("label lapslabel: " + WorldLevelData.GetLevel(5000 + week).Laps + "\n", output);
         Assert.Contains("label label_worldCup: Weekly World Cup. Join a team or create one", output);
         Assert.Equal(new[] { week, 0 }, InFolder(folder, () => new[] { ObscuredPrefs.GetInt("CurrentWc"), ObscuredPrefs.GetInt("BestWc") }));
@@ -184,7 +179,7 @@ public class MultiplayerMenuJobsTests
     [Fact]
     public void Job16_BackToMainMenu()
     {
-        string output = Harness.Play(S("press ButtonPlay", "press ButtonBack", "show", "press ButtonPlay", "key escape", "show"));
+        string output = Harness.Play(Harness.Commands("press ButtonPlay", "press ButtonBack", "show", "press ButtonPlay", "key escape", "show"));
         Assert.Equal(2, Regex.Matches(output, "^button ButtonPlay \\(enabled\\)$", RegexOptions.Multiline).Count);
         Assert.DoesNotContain("no active object", output);
     }
@@ -194,7 +189,7 @@ public class MultiplayerMenuJobsTests
     {
         string taken = Harness.UniqueName("tk");
         Server("flyinggame", "name=" + taken + "&lang=English");
-        var script = S("press ButtonPlay", "press ButtonChallanges").ToList();
+        var script = Harness.Commands("press ButtonPlay", "press ButtonChallanges").ToList();
         foreach (string refused in new[] { "a;b", "a\"b", "a'b", "", "  ", "0", "null" })
             script.AddRange(new[] { "type NameInput " + refused, "press ButtonOkName", "show" });
         for (int i = 0; i < 26; i++)
@@ -210,7 +205,7 @@ public class MultiplayerMenuJobsTests
         string friend = Harness.UniqueName("fr");
         Server("flyinggame", "name=" + friend + "&lang=English");
         string me = Harness.UniqueName("gv");
-        var script = S("press ButtonPlay", Name(me), "press Profile", "type GiveWrenchInput " + me, "press GiveAwayButton", "show").ToList();
+        var script = Harness.Commands("press ButtonPlay", Name(me), "press Profile", "type GiveWrenchInput " + me, "press GiveAwayButton", "show").ToList();
         for (int i = 0; i < 5; i++)
             script.AddRange(new[] { "type GiveWrenchInput no" + friend, "press GiveAwayButton" });
         script.AddRange(new[] { "show", "type GiveWrenchInput " + friend, "press GiveAwayButton", "show", "press GiveAwayButton", "show",
@@ -226,7 +221,7 @@ public class MultiplayerMenuJobsTests
     [Fact]
     public void CollectRules_NeedsAPilotAndNothingToCollect()
     {
-        string output = Harness.Play(S("press ButtonPlay", "press Profile", "press CollectButton", "show", Name(Harness.UniqueName("cl")), "press Profile", "press CollectButton", "show"));
+        string output = Harness.Play(Harness.Commands("press ButtonPlay", "press Profile", "press CollectButton", "show", Name(Harness.UniqueName("cl")), "press Profile", "press CollectButton", "show"));
         Assert.Equal(new[] { "Name your pilot before collecting", "No wrenches to collect. Invite to get some!" }, Shown(output, "CollectResponse"));
         Assert.Equal(new[] { "3", "3" }, Shown(output, "WrenchesProfile"));
     }
@@ -236,7 +231,7 @@ public class MultiplayerMenuJobsTests
     public void LeaderboardCache_SlowResetRefetches()
     {
         string name = Harness.UniqueName("aa");
-        string output = Harness.Play(S("press ButtonPlay", Name(name), "press ButtonTopList", "show", "press ButtonSinglePlayer", ClearMission1.Skip(1),
+        string output = Harness.Play(Harness.Commands("press ButtonPlay", Name(name), "press ButtonTopList", "show", "press ButtonSinglePlayer", ClearMission1.Skip(1),
             "press ButtonTopList", "show", "wait 60", "press TopListLang", "press TopListAll", "show"));
         string[] names = Shown(output, "TopListNames");
         Assert.Equal(3, names.Length);

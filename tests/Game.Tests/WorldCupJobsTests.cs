@@ -11,11 +11,6 @@ public class WorldCupJobsTests
 {
     static readonly string[] Enter = { "press ButtonPlay", "press ButtonChallanges", "press ButtonWorldCup", "wait 0.1" };
 
-    static string[] Cmds(params object[] parts)
-    {
-        return parts.SelectMany(p => p as string[] ?? new[] { (string)p }).ToArray();
-    }
-
     static string[] NewPilotToWorldCup(string pilot)
     {
         return new[] { "press ButtonPlay", "press ButtonChallanges", "type NameInput " + pilot, "press ButtonOkName", "press ButtonWorldCup" };
@@ -75,9 +70,9 @@ public class WorldCupJobsTests
     {
         string team = Harness.UniqueName("team"), a = Harness.UniqueName("pa"), b = Harness.UniqueName("pb");
         string fa = Harness.NewSaveFolder(), fb = Harness.NewSaveFolder();
-        Assert.Contains("label lbl_teamname: " + team, Harness.PlayIn(fa, Cmds(NewPilotToWorldCup(a), Create(team, "pw"), "show")));
+        Assert.Contains("label lbl_teamname: " + team, Harness.PlayIn(fa, Harness.Commands(NewPilotToWorldCup(a), Create(team, "pw"), "show")));
 
-        string[] s = Shows(Harness.PlayIn(fb, Cmds(NewPilotToWorldCup(b), Create(team, "other"), "show", "press Back", "press FindTeamButton",
+        string[] s = Shows(Harness.PlayIn(fb, Harness.Commands(NewPilotToWorldCup(b), Create(team, "other"), "show", "press Back", "press FindTeamButton",
             TryJoin(team, "wrong"), "show", TryJoin(team, "pw"), "show", "press QuitTeam", "press Button_BackQuitTeam", "show",
             "press QuitTeam", "press Button_QuitTeam", "show")));
         Assert.Contains("label res_Create: Team " + team + " already exists", s[0]);
@@ -87,8 +82,8 @@ public class WorldCupJobsTests
         Assert.Contains("label miscLabel: You have quit your team!", s[4]);
         Assert.Contains("button FindTeamButton (enabled)", s[4]);
 
-        Assert.Contains("button CreateTeamButton", Harness.PlayIn(fb, Cmds(Enter, "show")));
-        Assert.Contains(ScoreLine(new[] { a }, new[] { 0 }, 0), Harness.PlayIn(fa, Cmds(Enter, "show")));
+        Assert.Contains("button CreateTeamButton", Harness.PlayIn(fb, Harness.Commands(Enter, "show")));
+        Assert.Contains(ScoreLine(new[] { a }, new[] { 0 }, 0), Harness.PlayIn(fa, Harness.Commands(Enter, "show")));
     }
 
     [Fact]
@@ -96,14 +91,14 @@ public class WorldCupJobsTests
     {
         string team = Harness.UniqueName("team"), a = Harness.UniqueName("pa"), b = Harness.UniqueName("pb");
         string fa = Harness.NewSaveFolder();
-        Harness.PlayIn(fa, Cmds(NewPilotToWorldCup(a), Create(team, "pw")));
+        Harness.PlayIn(fa, Harness.Commands(NewPilotToWorldCup(a), Create(team, "pw")));
 
-        string ob = Harness.Play(Cmds(NewPilotToWorldCup(b), "press FindTeamButton", TryJoin(team, "pw"), "show", Fly(2, true), "show"));
+        string ob = Harness.Play(Harness.Commands(NewPilotToWorldCup(b), "press FindTeamButton", TryJoin(team, "pw"), "show", Fly(2, true), "show"));
         int p2 = Points(ob, 2, false), laps = int.Parse(Regex.Match(ob, @"label lapslabel: (\d+)").Groups[1].Value);
         int full = Points(ob, 3 * laps, true);
         Assert.Contains(ScoreLine(new[] { a, b }, new[] { 0, p2 }, 1), Shows(ob)[1]);
 
-        string[] s = Shows(Harness.PlayIn(fa, Cmds(Enter, "show", Fly(2, true), "show", Fly(3 * laps, false), "show", "press FlyWorldCup", "show")));
+        string[] s = Shows(Harness.PlayIn(fa, Harness.Commands(Enter, "show", Fly(2, true), "show", Fly(3 * laps, false), "show", "press FlyWorldCup", "show")));
         Assert.Contains(ScoreLine(new[] { a, b }, new[] { 0, p2 }, 0), s[0]);
         Assert.Contains(ScoreLine(new[] { a, b }, new[] { p2, p2 }, 0), s[1]);
         Assert.Contains("label scr: " + (2 * p2), s[1]);
@@ -119,12 +114,12 @@ public class WorldCupJobsTests
     {
         string team = Harness.UniqueName("team"), team2 = Harness.UniqueName("team"), a = Harness.UniqueName("pa");
         string fa = Harness.NewSaveFolder();
-        Harness.PlayIn(fa, Cmds(NewPilotToWorldCup(a), Create(team, "pw")));
+        Harness.PlayIn(fa, Harness.Commands(NewPilotToWorldCup(a), Create(team, "pw")));
         // A second device of the same pilot that has not flown yet: its quit leaves the cached score as it was.
         string fc = CopyOf(fa);
-        int p2 = Points(Harness.PlayIn(fa, Cmds(Enter, "show", Fly(2, true))), 2, false);
+        int p2 = Points(Harness.PlayIn(fa, Harness.Commands(Enter, "show", Fly(2, true))), 2, false);
 
-        string[] s = Shows(Harness.PlayIn(fc, Cmds(Enter, "press btn_Leaderboard", "show", "press btn_LevelScore", "show",
+        string[] s = Shows(Harness.PlayIn(fc, Harness.Commands(Enter, "press btn_Leaderboard", "show", "press btn_LevelScore", "show",
             "press QuitTeam", "press Button_QuitTeam", Create(team2, "pw"), "press btn_Leaderboard", "show",
             "wait 61", "press btn_LevelScore", "press btn_Leaderboard", "show")));
         Assert.Matches(@"label labelName: .*\[33FF33\]\d+\. " + team + @" \[-\]", s[0]);
@@ -146,7 +141,7 @@ public class WorldCupJobsTests
         const string tail = "%0A%0Ahttps%3A%2F%2Fplay.google.com%2Fstore%2Fapps%2Fdetails%3Fid%3Dcom.lanlador.trickypilotplanes&lang=en";
         string pilot = Harness.UniqueName("share"), team = Harness.UniqueName("crew");
         string up = char.ToUpper(pilot[0]) + pilot.Substring(1), upTeam = char.ToUpper(team[0]) + team.Substring(1);
-        string o = Harness.Play(Cmds("press ButtonPlay", "press Profile", "press InviteProfile", "press TwitterProfile",
+        string o = Harness.Play(Harness.Commands("press ButtonPlay", "press Profile", "press InviteProfile", "press TwitterProfile",
             "press ButtonChallanges", "type NameInput " + pilot, "press ButtonOkName", "press Profile", "press InviteProfile", "press TwitterProfile",
             "press ButtonChallanges", "press ButtonWorldCup", Create(team, "pw"), "press FeedTeam", "press TwitterTeam", "press Menubutton",
             "press 1001", "press ButtonOkTutorial1", "press ButtonOkTutorialKill", "down JoystickLeft", "drag JoystickLeft 0 50", "down Throttle", "wait 1",
@@ -167,20 +162,20 @@ public class WorldCupJobsTests
     public void TeamNameRulesAndJoinRefusals()
     {
         string full = Harness.UniqueName("full"), locked = Harness.UniqueName("lock");
-        Harness.Play(Cmds(NewPilotToWorldCup(Harness.UniqueName("pa")), Create(full, "pw")));
+        Harness.Play(Harness.Commands(NewPilotToWorldCup(Harness.UniqueName("pa")), Create(full, "pw")));
         Parallel.For(0, 5, i => Harness.Play(i == 4
-            ? Cmds(NewPilotToWorldCup(Harness.UniqueName("pl")), Create(locked, "pw"))
-            : Cmds(NewPilotToWorldCup(Harness.UniqueName("pj")), "press FindTeamButton", TryJoin(full, "pw"))));
+            ? Harness.Commands(NewPilotToWorldCup(Harness.UniqueName("pl")), Create(locked, "pw"))
+            : Harness.Commands(NewPilotToWorldCup(Harness.UniqueName("pj")), "press FindTeamButton", TryJoin(full, "pw"))));
 
         var c = new List<string>(NewPilotToWorldCup(Harness.UniqueName("pz")));
         c.Add("press CreateTeamButton");
         foreach (string bad in new[] { "x;" + locked, "x\"" + locked, "x'" + locked, "" })
             c.AddRange(new[] { "type TeamNameInput " + bad, "type PasswordInput pw", "press CreateTeam" });
         c.AddRange(new[] { "show", "press Back", "press FindTeamButton" });
-        c.AddRange(Cmds(TryJoin(full, "pw"), "show", TryJoin(Harness.UniqueName("none"), "pw"), "show"));
+        c.AddRange(Harness.Commands(TryJoin(full, "pw"), "show", TryJoin(Harness.UniqueName("none"), "pw"), "show"));
         for (int i = 0; i < 5; i++)
             c.AddRange(TryJoin(locked, "wrong" + i));
-        c.AddRange(Cmds("show", TryJoin(locked, "pw"), "show", "wait 21", TryJoin(locked, "pw"), "show"));
+        c.AddRange(Harness.Commands("show", TryJoin(locked, "pw"), "show", "wait 21", TryJoin(locked, "pw"), "show"));
         string[] s = Shows(Harness.Play(c.ToArray()));
 
         Assert.Contains("label label_create: Create a team", s[0]);
