@@ -21,8 +21,6 @@ public class ButtonHandlerMultiplayer : MonoBehaviour
             {
                 case "ButtonOkName":
 
-                    MultiPlayerController.multiPlayerController.SetBackbuttonAndroidEnabled(false);
-
                     string name = MultiPlayerGUI.instance.nameInput.value;
                     if (nameTries < 25)
                     {
@@ -32,6 +30,7 @@ public class ButtonHandlerMultiplayer : MonoBehaviour
                         name != null && name != string.Empty && name != "0" && name != "null")
                         {
                             name = name.Trim(new char[] { ' ' });
+                            MultiPlayerController.multiPlayerController.SetBackbuttonAndroidEnabled(false);
                             MultiPlayerGUI.instance.TurnOffEverything();
                             MultiPlayerGUI.instance.SetNameInputButtonVisbility(false);
                             MultiPlayerGUI.instance.SetResponseLabelCharCreation("Loading . . .");
@@ -120,14 +119,17 @@ public class ButtonHandlerMultiplayer : MonoBehaviour
                 case "ButtonRate":
                     Rate.OpenMarket();
                     MultiPlayerGUI.instance.DestroyDailyFreeWrench();
+                    MultiPlayerGUI.instance.SetBackButtonEnabled(true);
                     break;
                 case "ButtonRateYes":
                     Rate.OpenMarket();
                     MultiPlayerGUI.instance.DestroySmallRate();
+                    MultiPlayerGUI.instance.SetBackButtonEnabled(true);
                     break;
                 case "ButtonRateNo":
                     MultiPlayerGUI.instance.DestroySmallRate();
                     PlayerPrefs.SetInt("SmallRate", 1);
+                    MultiPlayerGUI.instance.SetBackButtonEnabled(true);
                     break;
             }
         }

@@ -273,13 +273,13 @@ public class MultiPlayerController : MonoBehaviour
 	 		
 			string myName;
 			myName = MultiPlayerCharacter.Name;
-			myName = myName.ToLower();
+			myName = myName?.ToLower();
 			if(ObscuredPrefs.GetInt("g") == 1)
 			{
 				MultiPlayerGUI.instance.SetResponseLabelGiveAway("You have already done this!");
 				MultiPlayerGUI.instance.giveWrenchInput.value = string.Empty;
 			}
-			else if(pilotName.ToLower() == myName.ToLower())
+			else if(pilotName.ToLower() == myName)
 			{
 				MultiPlayerGUI.instance.SetResponseLabelGiveAway("Cannot give to yourself!");
 			}
@@ -317,6 +317,7 @@ public class MultiPlayerController : MonoBehaviour
 			MultiPlayerGUI.instance.giveWrenchInput.value = string.Empty;
 			MultiPlayerCharacter.WrenchAmount += 2;
 			MultiPlayerGUI.instance.SetProfileWrench();
+			MultiPlayerCharacter.Save();
 						
 			SoundPlayer.instance.PlayBlingSoundLong();
 			

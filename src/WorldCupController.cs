@@ -130,7 +130,7 @@ public class WorldCupController : MonoBehaviour
 				} else {
 						updatedScore = false;
 						if (!died) {
-								WorldCupServer.instance.GetScore (ResponseUpdateTeamScore);
+								WorldCupServer.instance.GetScore (ResponseGetTeamScore);
 								wcGUI.ToggleMainGui (true);
 						}
 				}

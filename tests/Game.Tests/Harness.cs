@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Text;
 using System.Threading;
 
 // Runs the start (host/) as a new user would: a fresh save folder, typed commands on stdin,
@@ -67,13 +68,19 @@ public static class Harness
         return Run(NewSaveFolder(), false, commands);
     }
 
+    // The same with `between` run once the host has done `commands` (another phone's turn), then `rest`.
+    public static string PlayIn(string saveFolder, string[] commands, Action between, params string[] rest)
+    {
+        return Run(saveFolder, false, commands, between, rest);
+    }
+
     // The host with every request failing (a proxy that does not answer); only that process is affected.
     public static string PlayOffline(string saveFolder, params string[] commands)
     {
         return Run(saveFolder, true, commands);
     }
 
-    static string Run(string saveFolder, bool offline, string[] commands)
+    static string Run(string saveFolder, bool offline, string[] commands, Action between = null, string[] rest = null)
     {
         EnsureServer();
         var psi = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Host.dll") + "\" \"" + saveFolder + "\"")
@@ -92,9 +99,26 @@ public static class Harness
         using (var p = Process.Start(psi))
         {
             var err = p.StandardError.ReadToEndAsync();
-            var output = p.StandardOutput.ReadToEndAsync();
+            var output = new StringBuilder();
+            var helped = new ManualResetEventSlim();
+            p.OutputDataReceived += (_, e) =>
+            {
+                if (e.Data == null) return;
+                lock (output) output.Append(e.Data).Append('\n');
+                if (e.Data.StartsWith("commands: ")) helped.Set();
+            };
+            p.BeginOutputReadLine();
             foreach (string c in commands)
                 p.StandardInput.WriteLine(c);
+            if (between != null)
+            {
+                p.StandardInput.WriteLine("help"); // its answer tells that the commands before it are done
+                if (!helped.Wait(120000))
+                    throw new TimeoutException("host did not answer");
+                between();
+                foreach (string c in rest)
+                    p.StandardInput.WriteLine(c);
+            }
             p.StandardInput.WriteLine("quit");
             p.StandardInput.Close();
             if (!p.WaitForExit(120000))
@@ -102,7 +126,8 @@ public static class Harness
                 p.Kill(true);
                 throw new TimeoutException("host did not quit");
             }
-            return output.Result + err.Result;
+            p.WaitForExit();
+            return output + err.Result;
         }
     }
 }

@@ -128,9 +128,11 @@ public class MultiplayerMenuJobsTests
     {
         string friend = Harness.UniqueName("fr");
         Assert.Equal("100", Server("flyinggame", "name=" + friend + "&lang=English"));
-        string output = Harness.Play(Harness.Commands("press ButtonPlay", Name(Harness.UniqueName("gv")), "press Profile", "type GiveWrenchInput " + friend, "press GiveAwayButton", "show"));
+        string folder = Harness.NewSaveFolder();
+        string output = Harness.PlayIn(folder, "press ButtonPlay", "press Profile", "type GiveWrenchInput " + friend, "press GiveAwayButton", "show");
         Assert.Contains("label GiveAwayResponse: You have recivied 2 wrenches!", output);
         Assert.Contains("label WrenchesProfile: 5", output);
+        Assert.Contains("label WrenchesProfile: 5\n", Harness.PlayIn(folder, "press ButtonPlay", "press Profile", "show"));
         Assert.Equal("100;2", Server("invite", "code=910&name=" + friend));
     }
 
@@ -157,6 +159,7 @@ public class MultiplayerMenuJobsTests
         Assert.Contains("label label_dailyWrench: Daily bonus! You got a free wrench", output);
         Assert.Contains(Market, output);
         Assert.Contains("button ButtonSinglePlayer (disabled)\nbutton ButtonChallanges (enabled)", output.Substring(output.IndexOf(Market)));
+        Assert.Contains("button ButtonBack (enabled)", output.Substring(output.IndexOf(Market)));
         Assert.Equal(1, InFolder(folder, () => PlayerPrefs.GetInt("Rate")));
     }
 
@@ -179,8 +182,9 @@ public class MultiplayerMenuJobsTests
     [Fact]
     public void Job16_BackToMainMenu()
     {
-        string output = Harness.Play(Harness.Commands("press ButtonPlay", "press ButtonBack", "show", "press ButtonPlay", "key escape", "show"));
-        Assert.Equal(2, Regex.Matches(output, "^button ButtonPlay \\(enabled\\)$", RegexOptions.Multiline).Count);
+        string output = Harness.Play(Harness.Commands("press ButtonPlay", "press ButtonBack", "show", "press ButtonPlay", "key escape", "show",
+            "press ButtonPlay", "press ButtonChallanges", "type NameInput null", "press ButtonOkName", "key escape", "show"));
+        Assert.Equal(3, Regex.Matches(output, "^button ButtonPlay \\(enabled\\)$", RegexOptions.Multiline).Count);
         Assert.DoesNotContain("no active object", output);
     }
 
@@ -205,7 +209,7 @@ public class MultiplayerMenuJobsTests
         string friend = Harness.UniqueName("fr");
         Server("flyinggame", "name=" + friend + "&lang=English");
         string me = Harness.UniqueName("gv");
-        var script = Harness.Commands("press ButtonPlay", Name(me), "press Profile", "type GiveWrenchInput " + me, "press GiveAwayButton", "show").ToList();
+        var script = Harness.Commands("press ButtonPlay", Name(me), "press Profile", "type GiveWrenchInput " + me.ToUpper(), "press GiveAwayButton", "show").ToList();
         for (int i = 0; i < 5; i++)
             script.AddRange(new[] { "type GiveWrenchInput no" + friend, "press GiveAwayButton" });
         script.AddRange(new[] { "show", "type GiveWrenchInput " + friend, "press GiveAwayButton", "show", "press GiveAwayButton", "show",

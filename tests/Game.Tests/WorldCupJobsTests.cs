@@ -90,15 +90,17 @@ public class WorldCupJobsTests
     public void Job28_Score()
     {
         string team = Harness.UniqueName("team"), a = Harness.UniqueName("pa"), b = Harness.UniqueName("pb");
-        string fa = Harness.NewSaveFolder();
+        string fa = Harness.NewSaveFolder(), fb = Harness.NewSaveFolder();
         Harness.PlayIn(fa, Harness.Commands(NewPilotToWorldCup(a), Create(team, "pw")));
 
-        string ob = Harness.Play(Harness.Commands(NewPilotToWorldCup(b), "press FindTeamButton", TryJoin(team, "pw"), "show", Fly(2, true), "show"));
+        string ob = Harness.PlayIn(fb, Harness.Commands(NewPilotToWorldCup(b), "press FindTeamButton", TryJoin(team, "pw"), "show", Fly(2, true), "show"));
         int p2 = Points(ob, 2, false), laps = int.Parse(Regex.Match(ob, @"label lapslabel: (\d+)").Groups[1].Value);
         int full = Points(ob, 3 * laps, true);
         Assert.Contains(ScoreLine(new[] { a, b }, new[] { 0, p2 }, 1), Shows(ob)[1]);
 
-        string[] s = Shows(Harness.PlayIn(fa, Harness.Commands(Enter, "show", Fly(2, true), "show", Fly(3 * laps, false), "show", "press FlyWorldCup", "show")));
+        // While a flies a run that does not beat its best, b flies a full run: a's panel shows b's new score.
+        string[] s = Shows(Harness.PlayIn(fa, Harness.Commands(Enter, "show", Fly(2, true), "show", Fly(3 * laps, false), "show", "press FlyWorldCup", "show"),
+            () => Harness.PlayIn(fb, Harness.Commands(Enter, Fly(3 * laps, false))), Fly(3 * laps, false).Skip(1).Append("show").ToArray()));
         Assert.Contains(ScoreLine(new[] { a, b }, new[] { 0, p2 }, 0), s[0]);
         Assert.Contains(ScoreLine(new[] { a, b }, new[] { p2, p2 }, 0), s[1]);
         Assert.Contains("label scr: " + (2 * p2), s[1]);
@@ -107,6 +109,8 @@ public class WorldCupJobsTests
         Assert.Contains("label lapslabel: " + laps, s[3]);
         Assert.Contains("label label_time: 0.00", s[3]);
         Assert.DoesNotContain("FlyWorldCup", s[3]);
+        Assert.Contains(ScoreLine(new[] { a, b }, new[] { full, full }, 0), s[4]);
+        Assert.Contains("label scr: " + (2 * full), s[4]);
     }
 
     [Fact]
