@@ -151,11 +151,13 @@ public class GameServer
             case 800:
                 Pilot friend = FindPilot(Get(f, "friendId"));
                 if (me == null || friend == null) return "350";
-                if (me.Teammate != null) return "355";
+                if (friend.Teammate != null) return "355";
+                Unlink(me);
                 me.Teammate = friend.Name;
+                friend.Teammate = me.Name;
                 return "100";
             case 815:
-                if (me != null) me.Teammate = null;
+                if (me != null) Unlink(me);
                 return "100";
             case 820:
                 if (me == null || me.Teammate == null) return "360";
@@ -164,6 +166,14 @@ public class GameServer
                 return "100;" + me.Teammate + ";" + (b == null ? "0" : b.Text);
             default: return null;
         }
+    }
+
+    // Drops p's teammate link and the teammate's link back to p.
+    private void Unlink(Pilot p)
+    {
+        Pilot partner = p.Teammate == null ? null : FindPilot(p.Teammate);
+        if (partner != null && partner.Teammate == p.Name) partner.Teammate = null;
+        p.Teammate = null;
     }
 
     private string Cowork(Dictionary<string, string> f)

@@ -147,15 +147,26 @@ public class GameJobsTests
     [Fact]
     public void Job22_CoopLevelCleared()
     {
-        string mate = Harness.UniqueName("mate"), me = Harness.UniqueName("me");
-        Harness.Play(Harness.Commands(Name(mate), "press 1001", "press ButtonOkTutorial1", "press ButtonOkTutorialKill", Fly, Goals, "wait 1"));
+        string mate = Harness.UniqueName("mate"), me = Harness.UniqueName("me"), mateFolder = Harness.NewSaveFolder();
+        Harness.PlayIn(mateFolder, Harness.Commands(Name(mate), "press 1001", "press ButtonOkTutorial1", "press ButtonOkTutorialKill", Fly, Goals, "wait 1", "press OkTutCowork"));
+        string[] mateClears = Harness.Commands("press ButtonPlay", "press ButtonChallanges", "press 1001", Fly, Goals, "wait 5", "show");
+        string mateSees = null, third = null, mateAlone = null;
         string folder = Harness.NewSaveFolder();
         string o = Harness.PlayIn(folder, Harness.Commands(Name(me), "press 1001", "press ButtonOkTutorial1", "press ButtonOkTutorialKill",
             "down JoystickLeft", "down Throttle", "wait 27", Goals, "wait 1", "show", "press OkTutCowork", "wait 5", "show",
             "press Button_Addfriend", "press mark1", "type FriendNameInput " + me, "press Button_SearchFriend", "show",
             "type FriendNameInput " + Harness.UniqueName("nobody"), "press Button_SearchFriend", "show",
-            "press mark2", "type FriendNameInput " + mate, "press Button_SearchFriend", "wait 5", "show",
-            "press mark3", "press Button_Removefriend", "press Button_RemoveFriend", "show"));
+            "press mark2", "type FriendNameInput " + mate, "press Button_SearchFriend", "wait 5", "show"), () =>
+            {
+                // The link goes both ways: the mate learns of me, and a third pilot cannot add the mate.
+                mateSees = Harness.PlayIn(mateFolder, mateClears);
+                third = Harness.Play(Harness.Commands(Name(Harness.UniqueName("third")), "press 1001", "press ButtonOkTutorial1", "press ButtonOkTutorialKill",
+                    Fly, Goals, "wait 1", "press OkTutCowork", "wait 5", "press Button_Addfriend", "type FriendNameInput " + mate, "press Button_SearchFriend", "wait 1", "show"));
+            }, "press mark3", "press Button_Removefriend", "press Button_RemoveFriend", "show");
+        mateAlone = Harness.PlayIn(mateFolder, mateClears);
+        Assert.Contains("label label_FriendBestTime_desc: Teammate " + me + ":", mateSees);
+        Assert.Contains("label label_searchResult: That pilot already has a teammate", third);
+        Assert.Contains("label label_FriendBestTime_desc: No teammate", mateAlone);
         string alone = Part(o, null, "mark1");
         Assert.Contains("label label_tutorialCowork:", alone);
         Assert.Contains("label labal_serverresponse: New record!", alone);
