@@ -2,6 +2,7 @@
 // or hold in public fields, their components, and the click wiring the scenes hold. No art.
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 using System.Text;
 using UnityEngine;
 
@@ -115,7 +116,6 @@ MultiPlayerScene
       TeamProfile : UILabel
       CoworkProfile : UILabel
       WrenchesProfile : UILabel
-      ButtonName : UIButton
       GiveWrenchInput : UIInput
       GiveAwayButton : UIButton ButtonHandlerMultiplayer
       GiveAwayResponse : UILabel
@@ -135,6 +135,7 @@ MultiPlayerScene
         for (int i = 1001; i <= 1006; i++)
             coop.Append("        " + i + " : UIButton\n          finishiedMedal : UISprite\n");
         GameObject root = StandIn.Tree.Build(MultiPlayerTree.Replace("{0}", single.ToString()).Replace("{1}", coop.ToString()));
+        Clips(root);
 
         MultiPlayerGUI gui = C<MultiPlayerGUI>(root, "UI Root");
         gui.uiRoot = F(root, "UI Root");
@@ -173,18 +174,20 @@ MultiPlayerScene
         top.ScrollView = F(root, "Scroll View");
 
         MultiPlayerController mpc = C<MultiPlayerController>(root, "MultiPlayerController");
+        // Medal marks start hidden: MultiPlayerGUI shows them on cleared missions only.
         foreach (Transform t in F(root, "MissionHolder").transform)
         {
             GameObject button = t.gameObject;
             button.GetComponent<UIButton>().onClick.Add(() => gui.StartMission(button));
+            t.Find("finishiedMedal").GetComponent<UISprite>().color = new Color(1f, 1f, 1f, 0f);
         }
         foreach (Transform t in F(root, "MissionHolderChallanges").transform)
         {
             GameObject button = t.gameObject;
             button.GetComponent<UIButton>().onClick.Add(() => mpc.StartMultiPlayerMission(button));
+            t.Find("finishiedMedal").GetComponent<UISprite>().color = new Color(1f, 1f, 1f, 0f);
         }
         Click(root, "ButtonWorldCup", mpc.StartWCMission);
-        Click(root, "ButtonName", mpc.CreateNamePop);
     }
 
     // Start order matters: the plane before Smoke (SmokeRotating.Start hides it; the plane finds it
@@ -197,9 +200,9 @@ GameScene
   Plane : PlaneController Animator Collider2D Rigidbody2D PlaneSound AudioSource
     flame : SpriteRenderer
   Goals
-    Goal1 : Goal Collider2D
-    Goal2 : Goal Collider2D
-    Goal3 : Goal Collider2D
+    Goal1 : Goal Collider2D SpriteRenderer
+    Goal2 : Goal Collider2D SpriteRenderer
+    Goal3 : Goal Collider2D SpriteRenderer
   Pole : Killer Collider2D
   Tower : Killer Collider2D
   ScreenEnd : Killer Collider2D
@@ -231,6 +234,7 @@ GameScene
     static void Game()
     {
         GameObject root = StandIn.Tree.Build(GameTree);
+        Clips(root);
 
         F(root, "Plane").transform.localPosition = new Vector3(-4f, 0f, 0f);
         Place(root, "Goal1", -1f, 1f);
@@ -263,6 +267,15 @@ GameScene
         wc.wcGUI = C<WorldCupGUI>(root, "WorldCup");
         wc.wcGUI.MainMenuButton = F(root, "Menubutton");
         C<GameController>(root, "GameController").worldCupController = wc;
+    }
+
+    // SoundPlayer's clips: blank placeholders named after its fields (no sound files here).
+    static void Clips(GameObject root)
+    {
+        SoundPlayer player = C<SoundPlayer>(root, "SoundPlayer");
+        foreach (FieldInfo field in typeof(SoundPlayer).GetFields())
+            if (field.FieldType == typeof(AudioClip))
+                field.SetValue(player, new AudioClip { name = field.Name });
     }
 
     static void Place(GameObject root, string name, float x, float y)

@@ -12,6 +12,8 @@ public class Session
     readonly StringBuilder captured = new StringBuilder();
     readonly Action<string> echo;
     bool sceneLoaded;
+    bool alive, repairing;
+    GameObject crashedOn;
 
     // The object the plane entered last (trigger); it gets OnTriggerExit2D when the plane moves on.
     public GameObject LastTriggered { get; private set; }
@@ -104,9 +106,11 @@ public class Session
             {
                 float x, y;
                 if (w.Length != 3 || !Num(w[1], out x) || !Num(w[2], out y)) { Print("usage: touch X Y"); return; }
-                LeaveLastTriggered();
+                Vector3 before = PlanePosition();
                 StandIn.Engine.Touch(new Vector2(x, y));
                 Step(1);
+                if (PlanePosition() != before)
+                    LeaveLastTriggered();
                 return;
             }
             case "trigger":
@@ -119,6 +123,9 @@ public class Session
                 LeaveLastTriggered();
                 LastTriggered = go;
                 go.SendMessage("OnTriggerEnter2D", plane);
+                if (alive && !PlaneController.planeInctance.isAlive)
+                    crashedOn = go;
+                alive = PlaneController.planeInctance.isAlive;
                 Step(1);
                 return;
             }
@@ -173,14 +180,38 @@ public class Session
             left.SendMessage("OnTriggerExit2D", plane);
     }
 
-    // Plane position in screen pixels (for touch during a wrench repair).
+    Vector3 PlanePosition()
+    {
+        return PlaneController.planeInctance != null ? PlaneController.planeInctance.transform.position : Vector3.zero;
+    }
+
+    // A repair puts the plane back where it crashed: inside the obstacle it crashed into, which the
+    // engine's physics would report entered again. A crash in flight (time, speed) was into none.
+    void WatchPlane()
+    {
+        PlaneController plane = PlaneController.planeInctance;
+        bool aliveNow = plane != null && plane.isAlive, repairingNow = plane != null && plane.isUsingWrench;
+        if (alive && !aliveNow)
+            crashedOn = null;
+        if (repairingNow && !repairing && crashedOn != null)
+        {
+            LastTriggered = crashedOn;
+            crashedOn.SendMessage("OnTriggerEnter2D", plane.GetComponent<Collider2D>());
+        }
+        alive = aliveNow;
+        repairing = repairingNow;
+    }
+
+    // Plane position in screen pixels (for touch during a wrench repair), size and engine sound.
     void ShowPlane()
     {
         PlaneController plane = PlaneController.planeInctance;
         if (plane == null || Camera.main == null)
             return;
         Vector3 s = Camera.main.WorldToScreenPoint(plane.transform.position);
-        Print(string.Format(CultureInfo.InvariantCulture, "plane at {0:0} {1:0} (throttle {2:0.00})", s.x, s.y, plane.throttlePower));
+        AudioSource engine = plane.GetComponent<AudioSource>();
+        Print(string.Format(CultureInfo.InvariantCulture, "plane at {0:0} {1:0} (throttle {2:0.00}) size {3:0.00}, engine volume {4:0.00} pitch {5:0.00}",
+            s.x, s.y, plane.throttlePower, plane.transform.localScale.x, engine.volume, engine.pitch));
     }
 
     // Steps frames; a frame that loaded a scene is followed by one more so the scene's Start runs.
@@ -195,6 +226,7 @@ public class Session
                 sceneLoaded = false;
                 StandIn.Engine.Step();
             }
+            WatchPlane();
         }
     }
 

@@ -151,7 +151,8 @@ namespace StandIn
 			input.value = text;
 		}
 
-		/// <summary>Prints (Engine.Print) one line for each label, input, button and toggle on an active object, in scene order; returns the same lines.</summary>
+		/// <summary>Prints (Engine.Print) one line for each label, input, button, toggle and visible sprite on an active object, in scene
+		/// order, with the colour of a sprite or label that is not white; returns the same lines.</summary>
 		public static string Show()
 		{
 			StringBuilder sb = new StringBuilder();
@@ -165,11 +166,16 @@ namespace StandIn
 					else if (c is UIInput) line = "input " + go.name + ": " + Esc(((UIInput)c).value);
 					else if (c is UIButton) line = "button " + go.name + (((UIButton)c).isEnabled ? " (enabled)" : " (disabled)");
 					else if (c is UIToggle) line = "toggle " + go.name + (((UIToggle)c).value ? ": on" : ": off");
+					else if (c is UISprite && ((UISprite)c).color.a > 0f) line = "sprite " + go.name + Tint(((UISprite)c).color);
+					else if (c is SpriteRenderer && ((SpriteRenderer)c).enabled) line = "sprite " + go.name + Tint(((SpriteRenderer)c).color);
+					if (c is UILabel && ((UILabel)c).color != Color.white) line += "\ncolour " + go.name + Tint(((UILabel)c).color);
 					if (line != null) { Engine.Print(line); sb.Append(line).Append('\n'); }
 				}
 			}
 			return sb.ToString().TrimEnd('\n');
 		}
+
+		static string Tint(Color c) { return c == Color.white ? "" : ": " + (Color32)c; }
 
 		static string Esc(string s) { return (s ?? "").Replace("\r", "").Replace("\n", "\\n"); }
 	}

@@ -65,7 +65,13 @@ namespace UnityEngine
 	}
 
 	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
-	public enum SystemLanguage { English = 10, French = 14, German = 15, Spanish = 34, Swedish = 35, Unknown = 42 }
+	public enum SystemLanguage
+	{
+		Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English, Estonian, Faroese, Finnish,
+		French, German, Greek, Hebrew, Hungarian, Icelandic, Indonesian, Italian, Japanese, Korean, Latvian, Lithuanian, Norwegian,
+		Polish, Portuguese, Romanian, Russian, SerboCroatian, Slovak, Slovenian, Spanish, Swedish, Thai, Turkish, Ukrainian,
+		Vietnamese, ChineseSimplified, ChineseTraditional, Unknown
+	}
 
 	public static class Application
 	{
@@ -75,7 +81,18 @@ namespace UnityEngine
 		public static void Quit() { Engine.Print("[quit]"); Engine.QuitRequested = true; }
 		public static string persistentDataPath { get { return Engine.DataPath; } }
 		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
-		public static SystemLanguage systemLanguage { get { return SystemLanguage.English; } }
+		// The machine's UI language (LANG): its neutral culture's English name, first word ("Norwegian Bokmål").
+		public static SystemLanguage systemLanguage
+		{
+			get
+			{
+				CultureInfo c = CultureInfo.CurrentUICulture;
+				while (!c.IsNeutralCulture && !Equals(c.Parent, CultureInfo.InvariantCulture)) c = c.Parent;
+				SystemLanguage l;
+				string first = c.EnglishName.Split(' ', '(')[0];
+				return c.IsNeutralCulture && Enum.TryParse(first, out l) && Enum.IsDefined(typeof(SystemLanguage), l) ? l : SystemLanguage.Unknown;
+			}
+		}
 		public static bool isEditor { get { return false; } }
 	}
 
@@ -297,7 +314,7 @@ namespace UnityEngine
 		public bool loop;
 		public AudioClip clip;
 		public bool isPlaying { get; private set; }
-		public void PlayOneShot(AudioClip clip) { }
+		public void PlayOneShot(AudioClip clip) { Engine.Print("[sound] " + clip.name); }
 		public void PlayOneShot(AudioClip clip, float volumeScale) { }
 		public void Play() { isPlaying = true; }
 		public void Stop() { isPlaying = false; }

@@ -18,11 +18,11 @@ public class GameJobsTests
         return new[] { "press ButtonPlay", "press ButtonChallanges", "type NameInput " + name, "press ButtonOkName" };
     }
 
-    // Every "plane at X Y (throttle T)" line: x, y, throttle.
+    // Every "plane at X Y (throttle T) size S, engine volume V pitch P" line: x, y, throttle, size, volume, pitch.
     static List<float[]> Planes(string output)
     {
-        return Regex.Matches(output, @"plane at (-?\d+) (-?\d+) \(throttle (-?[\d.]+)\)")
-            .Select(m => new[] { F(m.Groups[1].Value), F(m.Groups[2].Value), F(m.Groups[3].Value) }).ToList();
+        return Regex.Matches(output, @"plane at (-?\d+) (-?\d+) \(throttle (-?[\d.]+)\) size ([\d.]+), engine volume (-?[\d.]+) pitch (-?[\d.]+)")
+            .Select(m => m.Groups.Cast<Group>().Skip(1).Select(g => F(g.Value)).ToArray()).ToList();
     }
 
     static float F(string s)
@@ -55,27 +55,35 @@ public class GameJobsTests
     {
         string o = Harness.Play(Harness.Commands(Level1, "down Throttle", "wait 0.5", "show", "up Throttle",
             "down JoystickLeft", "drag JoystickLeft 0 50", "down Throttle", "wait 1", "show",
-            "up Throttle", "wait 0.2", "show", "up JoystickLeft", "show"));
+            "up Throttle", "wait 0.2", "show", "up JoystickLeft", "show", "trigger Goal1", "show"));
         var p = Planes(o);
         Assert.True(p[0][2] <= 0f && p[0][0] == 320 && p[0][1] == 400, "no joystick: no throttle");
         Assert.True(p[1][2] > 1f && p[1][1] > 440 && p[1][0] == 320, "flies up");
         Assert.True(p[2][2] < p[1][2] && p[2][1] > p[1][1], "slows");
         Assert.Contains("label ThrottleInfo: Put finger on joystick!", o);
+        Assert.True(p[0][3] == 0.6f && p[1][3] > p[0][3] && p[2][3] >= p[1][3], "grows");
+        Assert.True(p[1][4] > p[0][4] && p[1][5] > p[0][5] && p[2][4] < p[1][4], "engine sound follows the throttle");
+        Assert.StartsWith("sprite Goal1: RGBA(255, 255, 0, 255)\nsprite Goal2\n", o.Substring(o.IndexOf("sprite Goal1")));
+        Assert.Contains("sprite Goal1: RGBA(76, 255, 76, 255)\nsprite Goal2: RGBA(255, 255, 0, 255)\nsprite Goal3\n", o);
     }
 
     [Fact]
     public void Job18_Clock()
     {
         string o = Harness.Play(Harness.Commands(Level1, Fly, Goals, "wait 3.5", "press Button_MainMenu", "press ButtonOkFreewrench",
-            "press 5", "show", "press mark0", Fly, "wait 2", "show", "press mark1", "wait 15", "wait 1", "show",
+            "press 5", "show", "press mark0", Fly, "wait 2", "show", "press mark1", "wait 7", "show", "wait 4", "show", "wait 5", "show",
             "press Wrenchbutton", "press mark2", "press DieSPButton", "show"));
         Assert.Contains("label label_time: 17.00", Part(o, null, "mark0"));
         Assert.Matches(@"label label_time: 14\.\d\d", After(o, "mark0"));
+        string[] late = Regex.Matches(After(o, "mark1"), @"label label_time: (.*)\n(colour label_time: (.*)\n)?").Select(m => m.Groups[1].Value + " " + m.Groups[3].Value).ToArray();
+        Assert.Matches(@"^7\.\d\d RGBA\(253, 141, 141, 255\)$", late[0]);
+        Assert.Matches(@"^3\.\d\d RGBA\(255, 0, 0, 255\)$", late[1]);
         string timeOut = After(o, "mark1");
         Assert.Contains("label labelUsedWrenchRun: Time is 0. You have to restart", timeOut);
         Assert.Contains("button Wrenchbutton (disabled)", timeOut);
         Assert.Contains("[ui] Wrenchbutton is disabled", timeOut);
         Assert.Contains("label label_time: 17.00", After(o, "mark2"));
+        Assert.DoesNotContain("colour label_time", After(o, "mark2"));
     }
 
     [Fact]
@@ -102,21 +110,28 @@ public class GameJobsTests
     {
         string o = Harness.Play(Harness.Commands(Level1, "down JoystickLeft", "drag JoystickLeft 0 50", "down Throttle", "wait 1",
             "show", Crash, "show", "press Wrenchbutton", "show", "press mark1",
-            "up JoystickLeft", "touch 350 500", "show", "trigger Tower", "down JoystickLeft", "down Throttle", "show", "press mark2",
-            "up Throttle", "up JoystickLeft", "touch 350 500", "press KeepSpeedCheckBox", "down JoystickLeft", "down Throttle", "show",
-            "press mark3", Crash, "press Wrenchbutton", "up JoystickLeft", "down JoystickLeft", "down Throttle", Crash, "show"));
+            "up Throttle", "up JoystickLeft", "touch 1200 100", "down JoystickLeft", "down Throttle", "wait 0.2", "show", "press mark2",
+            "up Throttle", "up JoystickLeft", "touch 350 500", "show", "trigger Tower", "down JoystickLeft", "down Throttle", "show", "press mark3",
+            "up Throttle", "up JoystickLeft", "touch 330 480", "press KeepSpeedCheckBox", "down JoystickLeft", "down Throttle", "show",
+            "press mark4", Crash, "press Wrenchbutton", "up JoystickLeft", "touch 330 480", "down JoystickLeft", "down Throttle", Crash, "show"));
         var p = Planes(o);
         float x = p[0][0], y = p[0][1], speed = p[0][2];
-        Assert.Contains("label label_amountWrench: 3", Part(o, null, "mark1"));
+        string repaired = Part(o, null, "mark1");
+        Assert.Contains("label label_amountWrench: 3", repaired);
         Assert.Equal(new[] { x, y }, new[] { p[2][0], p[2][1] });
+        Assert.Contains("label ThrottleInfo: Move plane from obstacle", repaired.Substring(repaired.LastIndexOf("Wrenchbutton")));
 
-        string onObstacle = Part(o, "mark1", "mark2");
+        string notMoved = Part(o, "mark1", "mark2");
+        Assert.Equal(new[] { x, y }, Planes(notMoved)[0].Take(2).ToArray());
+        Assert.True(Planes(notMoved)[0][2] <= 0f, "blocked on the pole until moved");
+
+        string onObstacle = Part(o, "mark2", "mark3");
         Assert.Equal(new[] { 350f, System.Math.Min(500f, y + 40) }, Planes(onObstacle)[0].Take(2).ToArray());
         Assert.Contains("label ThrottleInfo: Move plane from obstacle", onObstacle);
         Assert.True(Planes(onObstacle).Last()[2] <= 0f, "blocked");
-        Assert.True(Planes(Part(o, "mark2", "mark3"))[0][2] > speed - 0.2f, "keep speed");
+        Assert.True(Planes(Part(o, "mark3", "mark4"))[0][2] > speed - 0.2f, "keep speed");
 
-        string last = After(o, "mark3");
+        string last = After(o, "mark4");
         Assert.Contains("label labelUsedWrenchRun: 2 wrenches used. Restart needed", last);
         Assert.Contains("button Wrenchbutton (disabled)", last);
         Assert.Contains("label label_amountWrench: 1", last);
@@ -233,7 +248,7 @@ public class GameJobsTests
         string folder = Harness.NewSaveFolder();
         string o = Harness.PlayIn(folder, Harness.Commands("press ButtonPlay", "press 1", "show", "press ButtonOkTutorial1", "show",
             "press ButtonOkTutorialKill", "press mark1", Crash, "show", "press Wrenchbutton", "show",
-            "press mark2", "down JoystickLeft", "down Throttle", "show"));
+            "press mark2", "touch 350 450", "down JoystickLeft", "down Throttle", "show"));
         string start = Part(o, null, "mark1");
         Assert.Equal(1, Count(start, "label label_tutorial1:"));
         Assert.Equal(1, Count(start, "label label_tutorialKill:"));

@@ -74,13 +74,19 @@ public static class Harness
         return Run(saveFolder, false, commands, between, rest);
     }
 
+    // The same on a new save folder, on a machine whose language is that of the locale (as LANG names it).
+    public static string PlayWithLocale(string locale, params string[] commands)
+    {
+        return Run(NewSaveFolder(), false, commands, locale: locale);
+    }
+
     // The host with every request failing (a proxy that does not answer); only that process is affected.
     public static string PlayOffline(string saveFolder, params string[] commands)
     {
         return Run(saveFolder, true, commands);
     }
 
-    static string Run(string saveFolder, bool offline, string[] commands, Action between = null, string[] rest = null)
+    static string Run(string saveFolder, bool offline, string[] commands, Action between = null, string[] rest = null, string locale = "en_US.UTF-8")
     {
         EnsureServer();
         var psi = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Host.dll") + "\" \"" + saveFolder + "\"")
@@ -90,6 +96,9 @@ public static class Harness
             RedirectStandardError = true,
             WorkingDirectory = AppContext.BaseDirectory,
         };
+        psi.Environment["LANG"] = locale;
+        psi.Environment.Remove("LC_ALL");
+        psi.Environment.Remove("LC_MESSAGES");
         if (offline)
         {
             psi.Environment["HTTP_PROXY"] = "http://127.0.0.1:9";

@@ -32,10 +32,11 @@ public class MenuJobsTests
     [Fact]
     public void Job01_FirstStart()
     {
-        string o = Harness.Play(Harness.NewSaveFolder(), "show", "press ButtonPlay", "press Profile", "show", "press ButtonTopList", "press TopListLang", "show");
+        string o = Harness.Play("show", "press ButtonPlay", "press Profile", "show", "press ButtonTopList", "press TopListLang", "show");
         Assert.Contains("button ButtonPlay (enabled)", o);
         Assert.Contains("label WrenchesProfile: 3", o);
         Assert.Contains("label ListTopLabel: US & English speaking", o);
+        Assert.Contains("label ListTopLabel: Swedish Ranking", Harness.PlayWithLocale("sv_SE.UTF-8", "press ButtonPlay", "press ButtonTopList", "press TopListLang", "show"));
     }
 
     // Not on the first multiplayer visit, not before tutorial 1 was closed, then once a day (kept over a restart).
@@ -76,6 +77,9 @@ public class MenuJobsTests
         Assert.DoesNotContain("ContactLabel", s[2]);
 
         Assert.Contains("toggle SoundToggle: off", Harness.PlayIn(f, "press ButtonSettings", "show"));
+        string[] crash = { "press ButtonPlay", "press 1", "press ButtonOkTutorial1", "press ButtonOkTutorialKill", "trigger Pole", "wait 1" };
+        Assert.Contains("[sound] CrashSound", Harness.Play(crash));
+        Assert.DoesNotContain("[sound]", Harness.PlayIn(f, crash));
     }
 
     [Fact]

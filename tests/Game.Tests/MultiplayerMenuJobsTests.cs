@@ -66,7 +66,7 @@ public class MultiplayerMenuJobsTests
     {
         string output = Harness.Play(Harness.Commands("press ButtonPlay", "show", ClearMission1, "show", "press 6", "press 2", "show"));
         Assert.Contains("button 1 (enabled)\nbutton 2 (disabled)", output);
-        Assert.Contains("label MedalCount: 1\nbutton 1 (enabled)\nbutton 2 (enabled)", output);
+        Assert.Contains("label MedalCount: 1\nbutton 1 (enabled)\nsprite finishiedMedal\nbutton 2 (enabled)\nbutton 3", output);
         Assert.Contains("button 5 (enabled)\nbutton 6 (disabled)", output);
         Assert.Contains("[ui] 6 is disabled", output);
         Assert.Contains("button Menubutton (enabled)", output.Substring(output.IndexOf("[ui] 6 is disabled")));
@@ -121,6 +121,7 @@ public class MultiplayerMenuJobsTests
         string output = Harness.Play(Harness.Commands("press ButtonPlay", Name(name), "press Profile", "show"));
         Assert.Contains("label NameProfile: Name: " + name + "\nlabel TeamProfile: Team: -\nlabel CoworkProfile: Teammate: -\nlabel WrenchesProfile: 3", output);
         Assert.DoesNotContain("PromoteWrenches", output);
+        Assert.DoesNotContain("ButtonName", output);
     }
 
     [Fact]
