@@ -90,7 +90,7 @@ namespace UnityEngine
 				while (!c.IsNeutralCulture && !Equals(c.Parent, CultureInfo.InvariantCulture)) c = c.Parent;
 				SystemLanguage l;
 				string first = c.EnglishName.Split(' ', '(')[0];
-				return c.IsNeutralCulture && Enum.TryParse(first, out l) && Enum.IsDefined(typeof(SystemLanguage), l) ? l : SystemLanguage.Unknown;
+				return c.IsNeutralCulture && Enum.TryParse(first, out l) ? l : SystemLanguage.Unknown;
 			}
 		}
 		public static bool isEditor { get { return false; } }
