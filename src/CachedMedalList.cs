@@ -83,9 +83,11 @@ public class CachedMedalList : MonoBehaviour
     {
         if (tournamentList.Count > WorldCupGUI.pointerTournament - 1 && WorldCupGUI.pointerTournament > 0)
         {
-            tournamentList[WorldCupGUI.pointerTournament - 1].MedalScore = newScore;
+            MedalEntry myEntry = tournamentList[WorldCupGUI.pointerTournament - 1];
+            myEntry.MedalScore = newScore;
             tournamentList =
                 tournamentList.OrderByDescending(x => x.MedalScore).ThenBy(x => x.Name).ToList();
+            WorldCupGUI.pointerTournament = tournamentList.IndexOf(myEntry) + 1;
         }
         else if (WorldCupGUI.pointerTournament == 0 && tournamentList.Count > 0)
         {
@@ -94,12 +96,12 @@ public class CachedMedalList : MonoBehaviour
                 MedalEntry medalEntry = new MedalEntry { Name = MultiPlayerCharacter.TeamName, MedalScore = newScore };
                 tournamentList.Add(medalEntry);
                 tournamentList = tournamentList.OrderByDescending(x => x.MedalScore).ThenBy(x => x.Name).ToList();
-                WorldCupGUI.pointerTournament = tournamentList.IndexOf(medalEntry) + 1;
 
                 if (tournamentList.Count > GlobalStates.MAXLISTAMOUNTTORUNAMENT)
                 {
                     tournamentList.RemoveAt(tournamentList.Count - 1);
                 }
+                WorldCupGUI.pointerTournament = tournamentList.IndexOf(medalEntry) + 1;
             }
         }
         else if (WorldCupGUI.pointerTournament == 0 && tournamentList.Count == 0)

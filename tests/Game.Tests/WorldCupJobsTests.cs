@@ -237,4 +237,33 @@ public class WorldCupInProcessTests
         Assert.Equal("ann  0\n\n[33FF33]bob  7[-]\n\ncid  0\n\n-\n\n-\n\n", scores.Find("scr_t").GetComponent<UILabel>().text);
         Object.Destroy(go);
     }
+
+    // The cached team leaderboard: a better score moves my team up and the next answer updates my team, not the one
+    // now in its old place; in a full list my new entry that sorts last is trimmed, so quitting changes nothing.
+    [Fact]
+    public void TeamScoreAnswersKeepMyCachedLeaderboardEntry()
+    {
+        InProcess.Init();
+        GlobalStates.ActiveLevel = WorldLevelData.GetLevel(5008);
+        MultiPlayerCharacter.TeamName = "crew";
+        MultiPlayerCharacter.WorldCupTeamPlacement = 1;
+        var go = new GameObject("WorldCupCache");
+        var wc = go.AddComponent<WorldCupController>();
+        wc.wcGUI = go.AddComponent<WorldCupGUI>();
+        wc.wcGUI.CreateWorldCupMainGUI();
+        CachedMedalList.tournamentList = new List<MedalEntry> { new MedalEntry { Name = "aces", MedalScore = 10 }, new MedalEntry { Name = "crew", MedalScore = 5 } };
+        WorldCupGUI.pointerTournament = 2;
+        WorldCupController.latestScoreWcRunTemp = 12;
+        wc.ResponseUpdateTeamScore("101;12;12;0;0;0;0;ann;null;null;null;null");
+        wc.ResponseGetTeamScore("100;12;12;0;0;0;0;ann;null;null;null;null");
+        Assert.Equal(new[] { "crew 12", "aces 10" }, CachedMedalList.tournamentList.Select(e => e.Name + " " + e.MedalScore));
+
+        GlobalStates.MAXLISTAMOUNTTORUNAMENT = 2;
+        CachedMedalList.tournamentList = new List<MedalEntry> { new MedalEntry { Name = "aces", MedalScore = 10 }, new MedalEntry { Name = "bees", MedalScore = 3 } };
+        WorldCupGUI.pointerTournament = 0;
+        wc.ResponseGetTeamScore("100;3;3;0;0;0;0;ann;null;null;null;null");
+        CachedMedalList.SetMyTournamentEntryWhenQuting(3);
+        Assert.Equal(new[] { "aces 10", "bees 3" }, CachedMedalList.tournamentList.Select(e => e.Name + " " + e.MedalScore));
+        Object.Destroy(go);
+    }
 }
