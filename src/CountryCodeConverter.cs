@@ -10,10 +10,11 @@ public class CountryCodeConverter : MonoBehaviour
 	private static Dictionary<string, string> countryCodeName = new Dictionary<string, string>();
     private static bool isCreated = false;
     private static string cachedCountry = null;
+    private static string cachedCode = null;
 	//Converts ISO 3166-1 alpha-2 code to full name.
     public static string ConvertToFullName(string countryCode)
     {
-        if( cachedCountry == null )
+        if( cachedCountry == null || cachedCode != countryCode )
         {
             if (!CountryCodeConverter.isCreated)
             {
@@ -30,6 +31,7 @@ public class CountryCodeConverter : MonoBehaviour
                 }
             }
             CountryCodeConverter.cachedCountry = conversion;
+            CountryCodeConverter.cachedCode = countryCode;
         }
         return CountryCodeConverter.cachedCountry;
     }

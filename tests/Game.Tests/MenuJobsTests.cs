@@ -210,10 +210,11 @@ public class MenuJobsTestsInProcess
         }
     }
 
-    // Cached after its first answer: the only call in this process.
+    // The answer is cached per code: a second code gets its own name.
     [Fact]
     public void Job32_CountryCodeConverter()
     {
         Assert.Equal("Afghanistan", CountryCodeConverter.ConvertToFullName("AF"));
+        Assert.Equal("Sweden", CountryCodeConverter.ConvertToFullName("SE"));
     }
 }
