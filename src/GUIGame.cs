@@ -145,12 +145,13 @@ public class GUIGame : MonoBehaviour
 	}
 
 	/// <summary>
-	/// World cup levels only switch the panel and the flag; the other two modes also update their
-	/// medal and buttons.
+	/// World cup levels have no panel and only set the flag; the other two modes also switch the
+	/// panel and update their medal and buttons.
 	/// </summary>
 	public static void ToogleLevelClearedGui(bool isShowing)
 	{
-		LevelClearedGUI.SetActive(isShowing);
+		if(LevelClearedGUI != null)
+			LevelClearedGUI.SetActive(isShowing);
 		if(GlobalStates.ActiveLevel.LevelType == LevelType.SinglePlayer)
 		{
 			SetAfterGameGUISP(isShowing);
