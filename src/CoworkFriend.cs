@@ -70,5 +70,6 @@ public class CoworkFriend : MonoBehaviour
                 sr.Invoke(www.text);
             }
         }
+        www.Dispose();
     }
 }

@@ -58,7 +58,7 @@ public class MultiPlayerCharacter
     public static void Save()
     {
         BinaryFormatter bf = new BinaryFormatter();
-        FileStream saveFile = File.Open(FILENAME, FileMode.OpenOrCreate);
+        FileStream saveFile = File.Open(FILENAME, FileMode.Create);
         CharacterSaveData saveData = new CharacterSaveData();
         bf.Serialize(saveFile, saveData);
         saveFile.Close();
@@ -74,7 +74,7 @@ public class MultiPlayerCharacter
         if (File.Exists(FILENAME))
         {
             BinaryFormatter bf = new BinaryFormatter();
-            FileStream saveFile = File.Open(FILENAME, FileMode.Open);
+            using FileStream saveFile = File.Open(FILENAME, FileMode.Open);
             CharacterSaveData saveData = (CharacterSaveData)bf.Deserialize(saveFile);
             saveData.SetLoadedData();
             saveFile.Close();

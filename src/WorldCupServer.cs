@@ -127,5 +127,6 @@ public class WorldCupServer : MonoBehaviour
                 sr.Invoke(www.text);
             }
         }
+        www.Dispose();
     }
 }
