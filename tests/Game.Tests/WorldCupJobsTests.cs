@@ -196,6 +196,19 @@ public class WorldCupJobsTests
 [Collection("InProcess")]
 public class WorldCupInProcessTests
 {
+    // A World Cup controller with its main panel in level 5008, for team "crew" with me at the given place.
+    static WorldCupController NewController(int placement)
+    {
+        InProcess.Init();
+        GlobalStates.ActiveLevel = WorldLevelData.GetLevel(5008);
+        MultiPlayerCharacter.TeamName = "crew";
+        MultiPlayerCharacter.WorldCupTeamPlacement = placement;
+        var wc = new GameObject("WorldCupRules").AddComponent<WorldCupController>();
+        wc.wcGUI = wc.gameObject.AddComponent<WorldCupGUI>();
+        wc.wcGUI.CreateWorldCupMainGUI();
+        return wc;
+    }
+
     // Scores points per pole requirement reached and, only when finished, per time requirement met (at or under).
     [Fact]
     public void WorldCupLevel_GetPoints()
@@ -216,14 +229,7 @@ public class WorldCupInProcessTests
     [Fact]
     public void UpdateTeamScoreAnswers()
     {
-        InProcess.Init();
-        GlobalStates.ActiveLevel = WorldLevelData.GetLevel(5008);
-        MultiPlayerCharacter.TeamName = "crew";
-        MultiPlayerCharacter.WorldCupTeamPlacement = 2;
-        var go = new GameObject("WorldCupRules");
-        var wc = go.AddComponent<WorldCupController>();
-        wc.wcGUI = go.AddComponent<WorldCupGUI>();
-        wc.wcGUI.CreateWorldCupMainGUI();
+        var wc = NewController(2);
         Transform scores = wc.wcGUI.mainGUI.transform.Find("LevelScores");
         WorldCupController.latestScoreWcRunTemp = 7;
 
@@ -235,7 +241,7 @@ public class WorldCupInProcessTests
         wc.ResponseUpdateTeamScore("105;ann;bob;cid;null;null");
         Assert.Equal("7", scores.Find("scr").GetComponent<UILabel>().text);
         Assert.Equal("ann  0\n\n[33FF33]bob  7[-]\n\ncid  0\n\n-\n\n-\n\n", scores.Find("scr_t").GetComponent<UILabel>().text);
-        Object.Destroy(go);
+        Object.Destroy(wc.gameObject);
     }
 
     // The cached team leaderboard: a better score moves my team up and the next answer updates my team, not the one
@@ -243,14 +249,7 @@ public class WorldCupInProcessTests
     [Fact]
     public void TeamScoreAnswersKeepMyCachedLeaderboardEntry()
     {
-        InProcess.Init();
-        GlobalStates.ActiveLevel = WorldLevelData.GetLevel(5008);
-        MultiPlayerCharacter.TeamName = "crew";
-        MultiPlayerCharacter.WorldCupTeamPlacement = 1;
-        var go = new GameObject("WorldCupCache");
-        var wc = go.AddComponent<WorldCupController>();
-        wc.wcGUI = go.AddComponent<WorldCupGUI>();
-        wc.wcGUI.CreateWorldCupMainGUI();
+        var wc = NewController(1);
         CachedMedalList.tournamentList = new List<MedalEntry> { new MedalEntry { Name = "aces", MedalScore = 10 }, new MedalEntry { Name = "crew", MedalScore = 5 } };
         WorldCupGUI.pointerTournament = 2;
         WorldCupController.latestScoreWcRunTemp = 12;
@@ -264,6 +263,6 @@ public class WorldCupInProcessTests
         wc.ResponseGetTeamScore("100;3;3;0;0;0;0;ann;null;null;null;null");
         CachedMedalList.SetMyTournamentEntryWhenQuting(3);
         Assert.Equal(new[] { "aces 10", "bees 3" }, CachedMedalList.tournamentList.Select(e => e.Name + " " + e.MedalScore));
-        Object.Destroy(go);
+        Object.Destroy(wc.gameObject);
     }
 }
