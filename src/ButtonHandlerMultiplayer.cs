@@ -1,11 +1,8 @@
 using UnityEngine;
-using System.Collections.Generic;
 using CodeStage.AntiCheat.ObscuredTypes;
 
 public class ButtonHandlerMultiplayer : MonoBehaviour
 {
-    static Dictionary<string, int> df;
-
     void ResetNameTries()
     {
         nameTries = 0;

@@ -1,18 +1,12 @@
-using System.Collections.Generic;
 using UnityEngine;
 
 public class FaceBookButtonHandler : MonoBehaviour
 {
-	private static Dictionary<string, int> bp;
-	
     private void OnPress(bool isDown)
     {
         if (isDown)
             return;
-        string name = base.gameObject.name;
-        if (name != null)
-        {
-		switch(name) {
+		switch(gameObject.name) {
 			case "InviteProfile":
 				FaceBookBridge.fbBridge.SendInvites();
 				break;
@@ -32,6 +26,5 @@ public class FaceBookButtonHandler : MonoBehaviour
 				TwitterHandler.ShareToTwitterCowork();
 				break;
 		}
-        }
     }
 }

@@ -55,9 +55,6 @@ public class MultiPlayerGUI : MonoBehaviour
 	public UILabel wrenchesProfile;
 	
 	public UILabel promoteWrenchesLabel;
-
-	private static Dictionary<string, int> categoryDictionary;
-	private static Dictionary<string, int> categoryIndexDictionary;
 	
 	void Start()
 	{
