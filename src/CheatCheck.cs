@@ -82,7 +82,7 @@ public class CheatCheck
 		AddFlagToCharacter(20);
 	}
 	
-	public static void AddLightDataFlag(string tring)
+	public static void AddLightDataFlag(string mismatchedSetting)
 	{
 		AddFlagToCharacter(30);
 	}

@@ -16,10 +16,10 @@ public class Crypting
         /// <returns>Hashed password</returns>
         public string CreateHash(string password)
         {
-            MD5CryptoServiceProvider x = new MD5CryptoServiceProvider();
-            byte[] bs = System.Text.Encoding.ASCII.GetBytes(password);
-            bs = x.ComputeHash(bs);
-            return ByteArrayToString(bs);
+            MD5CryptoServiceProvider md5 = new MD5CryptoServiceProvider();
+            byte[] bytes = System.Text.Encoding.ASCII.GetBytes(password);
+            bytes = md5.ComputeHash(bytes);
+            return ByteArrayToString(bytes);
         }
 
         /// <summary>

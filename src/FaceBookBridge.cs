@@ -53,9 +53,7 @@ public class FaceBookBridge : MonoBehaviour {
 			inviteText = "Tricky Pilot Planes! VERY hard flying game!";
 		}
 		
-		var someRename = new Facebook.FacebookDelegate(LogCallback);
-		
-		FB.AppRequest(inviteText, null, null, null, null, string.Empty, string.Empty, someRename);
+		FB.AppRequest(inviteText, null, null, null, null, string.Empty, string.Empty, LogCallback);
 	}
 	
 	      private void LogCallback(FBResult response)
