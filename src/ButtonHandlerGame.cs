@@ -27,7 +27,7 @@ public class ButtonHandlerGame : MonoBehaviour
                     GameController.gameController.LoadMultiplayerMainMenu(ComingFrom.multiPlayerGame);
                     break;
                 case "Button_Addfriend":
-                    if (MultiPlayerCharacter.FriendName == (ObscuredString)null)
+                    if (MultiPlayerCharacter.FriendName == null)
                     {
                         GUIGame.instance.CreateAddFriend();
                     }
@@ -37,7 +37,7 @@ public class ButtonHandlerGame : MonoBehaviour
                     }
                     break;
                 case "Button_Removefriend":
-                    if (MultiPlayerCharacter.FriendName == (ObscuredString)null)
+                    if (MultiPlayerCharacter.FriendName == null)
                     {
                         GUIGame.instance.CreateAddFriend();
                     }
@@ -61,12 +61,12 @@ public class ButtonHandlerGame : MonoBehaviour
                     string nameTyped = GUIGame.friendsNameLabel.value;
                     if (searchFriendTries < 15)
                     {
-                        string myName = (string)MultiPlayerCharacter.Name;
+                        string myName = MultiPlayerCharacter.Name;
                         myName = myName.ToLower();
                         searchFriendTries++;
                         if (myName != nameTyped.ToLower() && nameTyped != null && nameTyped != string.Empty)
                         {
-                            CoworkFriend.instance.AddFriend((string)nameTyped.ToLower(), GameController.gameController.SetServerResponseAfterFriendSearch);
+                            CoworkFriend.instance.AddFriend(nameTyped.ToLower(), GameController.gameController.SetServerResponseAfterFriendSearch);
                         }
                         else
                         {
@@ -89,7 +89,7 @@ public class ButtonHandlerGame : MonoBehaviour
                     GUIGame.ToogleLevelClearedGui(true);
                     GUITutorial.instance.DestroyWrenchTutorial2();
                     GUITutorial.instance.DestroyWrenchTutorial1();
-                    LevelResult levelResult = MultiPlayerCharacter.GetActiveLevelResultLocal((int)GlobalStates.ActiveLevel.Id);
+                    LevelResult levelResult = MultiPlayerCharacter.GetActiveLevelResultLocal(GlobalStates.ActiveLevel.Id);
                     GameController.ServerResponseWithLocalMyLocalData(levelResult);
                     CoworkFriend.instance.CheckIfIGotAFriendAndGetTime(GameController.gameController.ServerResponseNewRecordFriendData);
                     break;

@@ -17,7 +17,7 @@ public class ButtonHandlerTutorial : MonoBehaviour
                 case "OkTutCowork":
                     GUITutorial.instance.DestroyCoworkTutorial();
                     GUIGame.ToogleLevelClearedGui(true);
-                    LevelResult levelResult = MultiPlayerCharacter.GetActiveLevelResultLocal((int)GlobalStates.ActiveLevel.Id);
+                    LevelResult levelResult = MultiPlayerCharacter.GetActiveLevelResultLocal(GlobalStates.ActiveLevel.Id);
                     GameController.ServerResponseWithLocalMyLocalData(levelResult);
                     GUIGame.ToogleAddFriendButton(true);
 

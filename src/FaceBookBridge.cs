@@ -48,7 +48,7 @@ public class FaceBookBridge : MonoBehaviour {
 		string inviteText;
 		
 		if(MultiPlayerCharacter.hasCharacter()){
-			inviteText = "Tricky Pilot Planes! VERY hard! I am: "+(string)MultiPlayerCharacter.Name;
+			inviteText = "Tricky Pilot Planes! VERY hard! I am: "+MultiPlayerCharacter.Name;
 		} else {
 			inviteText = "Tricky Pilot Planes! VERY hard flying game!";
 		}

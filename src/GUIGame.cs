@@ -218,7 +218,7 @@ public class GUIGame : MonoBehaviour
 		if(isShowing)
 		{
 			TweenMenuButtonDown();
-			if(!MultiPlayerCharacter.HaveClearedMultiPlayerLevel((int)GlobalStates.ActiveLevel.Id))
+			if(!MultiPlayerCharacter.HaveClearedMultiPlayerLevel(GlobalStates.ActiveLevel.Id))
 			{
 				SetMultiPlayerGuiToSmall();
 			}
@@ -251,7 +251,7 @@ public class GUIGame : MonoBehaviour
 	{
 		if(isShowing)
 		{
-			if(!MultiPlayerCharacter.HaveClearedSinglePlayerLevel((int)GlobalStates.ActiveLevel.Id))
+			if(!MultiPlayerCharacter.HaveClearedSinglePlayerLevel(GlobalStates.ActiveLevel.Id))
 			{
 				instance.CorutineStarter(LevelType.SinglePlayer);
 			}

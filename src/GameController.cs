@@ -44,7 +44,7 @@ public class GameController : MonoBehaviour
             // The panel goes up first: on a first clear it plays the medal animation with the wrench.
             GUIGame.ToogleLevelClearedGui(true);
 
-            if (MultiPlayerCharacter.ClearedSinglePlayer((int)GlobalStates.ActiveLevel.Id))
+            if (MultiPlayerCharacter.ClearedSinglePlayer(GlobalStates.ActiveLevel.Id))
             {
                 MultiPlayerCharacter.WrenchAmount = MultiPlayerCharacter.WrenchAmount + 1;
             }
@@ -54,10 +54,10 @@ public class GameController : MonoBehaviour
         else if (GlobalStates.ActiveLevel.LevelType == LevelType.MultiPlayer)
         {
             latestScore = TimeKeeper.GetRoundedTime(2);
-            int levelId = (int)GlobalStates.ActiveLevel.Id;
+            int levelId = GlobalStates.ActiveLevel.Id;
 
             bool isFirstClear = !MultiPlayerCharacter.HaveClearedMultiPlayerLevel(levelId);
-            bool showsTutorial = isFirstClear && MultiPlayerCharacter.FriendName == (ObscuredString)null && GUITutorial.instance.ShowCoworkTutorial();
+            bool showsTutorial = isFirstClear && MultiPlayerCharacter.FriendName == null && GUITutorial.instance.ShowCoworkTutorial();
 
             GUIGame.SetServerResponseLabel(string.Empty);
             GUIGame.SetTimeToBeatLabel("Time to beat: " + GlobalStates.ActiveLevel.TimeScoreToBeat);
@@ -101,7 +101,7 @@ public class GameController : MonoBehaviour
                 best = ParseTime(response[1]);
             }
 
-            LevelResult levelResult = MultiPlayerCharacter.GetLevelResultMultiPlayer((int)GlobalStates.ActiveLevel.Id);
+            LevelResult levelResult = MultiPlayerCharacter.GetLevelResultMultiPlayer(GlobalStates.ActiveLevel.Id);
             if (levelResult != null && levelResult.LevelTime < best)
             {
                 levelResult.LevelTime = best;
@@ -137,7 +137,7 @@ public class GameController : MonoBehaviour
         string[] response = ServerConstants.GetResponseStringArray(responseString);
         int code = ServerConstants.GetResponseCode(response[0]);
 
-        int levelId = (int)GlobalStates.ActiveLevel.Id;
+        int levelId = GlobalStates.ActiveLevel.Id;
         LevelResult levelResult = MultiPlayerCharacter.GetLevelResultMultiPlayer(levelId);
         float ownTime = levelResult != null ? levelResult.LevelTime : 0f;
         float friendTime = 0f;
@@ -158,7 +158,7 @@ public class GameController : MonoBehaviour
         }
         else if (code == (int)ServerCodes.HasNoFriend)
         {
-            if (MultiPlayerCharacter.FriendName != (ObscuredString)null)
+            if (MultiPlayerCharacter.FriendName != null)
             {
                 MultiPlayerCharacter.ResetFriend();
             }
@@ -242,7 +242,7 @@ public class GameController : MonoBehaviour
             GUIGame.ToogleRemoveFriendButton(false);
             GUIGame.ToogleAddFriendButton(true);
 
-            LevelResult levelResult = MultiPlayerCharacter.GetLevelResultMultiPlayer((int)GlobalStates.ActiveLevel.Id);
+            LevelResult levelResult = MultiPlayerCharacter.GetLevelResultMultiPlayer(GlobalStates.ActiveLevel.Id);
             GUIGame.tempTimes.Clear();
             GUIGame.tempTimes.Add(levelResult != null ? levelResult.LevelTime : 0f);
             GUIGame.tempTimes.Add(0f);
@@ -261,9 +261,9 @@ public class GameController : MonoBehaviour
 
     private static void SetFriendNameLabel()
     {
-        if (MultiPlayerCharacter.FriendName != (ObscuredString)null)
+        if (MultiPlayerCharacter.FriendName != null)
         {
-            GUIGame.SetFriendName("Teammate " + (string)MultiPlayerCharacter.FriendName + ":");
+            GUIGame.SetFriendName("Teammate " + MultiPlayerCharacter.FriendName + ":");
         }
         else
         {

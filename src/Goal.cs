@@ -73,8 +73,8 @@ public class Goal : MonoBehaviour
 
     private void StartNextLap(PlaneController plane)
     {
-        plane.goalsEntredLastLap = (ObscuredInt)0;
-        plane.goalPointer = (ObscuredInt)1;
+        plane.goalsEntredLastLap = 0;
+        plane.goalPointer = 1;
         plane.PrepareGoals();
     }
 

@@ -168,7 +168,7 @@ public class MultiPlayerCharacter
 
     public static bool CheckIfTimeIsEnoughToClearMultiplayer(ObscuredFloat timeToCheck)
     {
-        if ((float)timeToCheck >= GlobalStates.ActiveLevel.TimeScoreToBeat)
+        if (timeToCheck >= GlobalStates.ActiveLevel.TimeScoreToBeat)
         {
             if (!clearedMultiPlayerLevels.Contains(GlobalStates.ActiveLevel.Id))
             {

@@ -26,7 +26,7 @@ public class MultiPlayerController : MonoBehaviour
 		}
 		
 		/* Daily Wrench or Rate*/
-		if((int)MultiPlayerCharacter.WrenchAmount < 1 && MultiPlayerCharacter.HaveClearedSinglePlayerLevel(5) && UnityEngine.Random.Range(0,3) == 0)
+		if(MultiPlayerCharacter.WrenchAmount < 1 && MultiPlayerCharacter.HaveClearedSinglePlayerLevel(5) && UnityEngine.Random.Range(0,3) == 0)
 		{
 			MultiPlayerGUI.instance.TogglePromoteWrenches(true);
 		}

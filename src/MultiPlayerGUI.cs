@@ -190,7 +190,7 @@ public class MultiPlayerGUI : MonoBehaviour
 	{
 		if(MultiPlayerCharacter.Name != null)
 		{
-			nameProfile.text = "Name: " + (string)MultiPlayerCharacter.Name;
+			nameProfile.text = "Name: " + MultiPlayerCharacter.Name;
 		}
 		else
 		{
@@ -202,7 +202,7 @@ public class MultiPlayerGUI : MonoBehaviour
 	{
 		if(MultiPlayerCharacter.TeamName != null)
 		{
-			teamProfile.text = "Team: " + (string)MultiPlayerCharacter.TeamName;
+			teamProfile.text = "Team: " + MultiPlayerCharacter.TeamName;
 		}
 		else
 		{
@@ -214,7 +214,7 @@ public class MultiPlayerGUI : MonoBehaviour
 	{
 		if(MultiPlayerCharacter.FriendName != null)
 		{
-			coworkProfile.text = "Teammate: " + (string)MultiPlayerCharacter.FriendName;
+			coworkProfile.text = "Teammate: " + MultiPlayerCharacter.FriendName;
 		}
 		else
 		{
@@ -439,7 +439,7 @@ public class MultiPlayerGUI : MonoBehaviour
 			}
 			else
 			{
-				listTopLabel.text = (string)MultiPlayerCharacter.Language + " Ranking";
+				listTopLabel.text = MultiPlayerCharacter.Language + " Ranking";
 			}
 		}
 		else if(isGlobal && isWorldCup)

@@ -4,24 +4,24 @@ using CodeStage.AntiCheat.ObscuredTypes;
 
 public class ScreenSizeSetter : MonoBehaviour 
 {
-	static ObscuredFloat res = (ObscuredFloat)0f;
+	static ObscuredFloat res = 0f;
 	
-	static ObscuredFloat targetRes = (ObscuredFloat)1.599237f;
+	static ObscuredFloat targetRes = 1.599237f;
 	
 	public	static ObscuredFloat reSizeVal;
 
 
 	public static void SetSize()
 	{
-        if (res == (ObscuredFloat)0f)
+        if (res == 0f)
         {
-            res = (ObscuredFloat)((float)Screen.width / Screen.height);
+            res = (float)Screen.width / Screen.height;
         }
 
-        reSizeVal = (ObscuredFloat)((float)res / targetRes);
+        reSizeVal = (float)res / targetRes;
 
-        if (reSizeVal > (ObscuredFloat)1f)		
-			reSizeVal = (ObscuredFloat)1f;
+        if (reSizeVal > 1f)		
+			reSizeVal = 1f;
 	}
 
 }

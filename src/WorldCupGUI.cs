@@ -253,7 +253,7 @@ public class WorldCupGUI : MonoBehaviour
 				foreach (MedalEntry te in tl) {
 						//only shows entries with a score
 						if (te.MedalScore > 0) {
-								if (!foundMe && (string)te.Name == MultiPlayerCharacter.TeamName) {
+								if (!foundMe && te.Name == MultiPlayerCharacter.TeamName) {
 										pointerTournament = pointer;
 										foundMe = true;
 										sbName.Append ("[33FF33]" + placement.ToString () + ". " + te.Name + " [-]\n\n");

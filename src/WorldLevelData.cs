@@ -549,7 +549,7 @@ public class WorldLevelData
 
     public static Level GetLevel(int id)
     {
-        return levels.Where(x => (int)x.Id == id).Single();
+        return levels.Where(x => x.Id == id).Single();
     }
 
     public static int NumberOfMultiplayerLevels()
