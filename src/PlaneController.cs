@@ -30,8 +30,8 @@ public class PlaneController : MonoBehaviour
 
     Quaternion startRotation;
 
-    public ObscuredInt UsedWrenchesThisRun = (ObscuredInt)0;
-    public readonly ObscuredInt MaxAmountUsesWrenches = (ObscuredInt)2;
+    public ObscuredInt UsedWrenchesThisRun = 0;
+    public readonly ObscuredInt MaxAmountUsesWrenches = 2;
 
     static public PlaneController planeInctance;
 
@@ -41,9 +41,9 @@ public class PlaneController : MonoBehaviour
 
     private float lerpSizeReached;
 
-    private ObscuredVector3 planeSizeMin = (ObscuredVector3)new Vector3(0.6f,0.6f,0.6f);
+    private ObscuredVector3 planeSizeMin = new Vector3(0.6f,0.6f,0.6f);
 
-    private ObscuredVector3 planeSizeMax = (ObscuredVector3)new Vector3(1,1,1);
+    private ObscuredVector3 planeSizeMax = new Vector3(1,1,1);
 
     private GameObject goals;
 
@@ -51,7 +51,7 @@ public class PlaneController : MonoBehaviour
 
     private GameController gameController;
 
-    private ObscuredFloat dieSpeed = (ObscuredFloat)0f;
+    private ObscuredFloat dieSpeed = 0f;
 
     public List<Goal> listGoals = new List<Goal>();
 
@@ -97,13 +97,13 @@ public class PlaneController : MonoBehaviour
 
 	     maxThrottle = 12f;
 	
-		 startX = (ObscuredFloat)this.transform.localPosition.x;
+		 startX = this.transform.localPosition.x;
 
-		 startY = (ObscuredFloat)this.transform.localPosition.y;
+		 startY = this.transform.localPosition.y;
 
          startRotation = this.transform.localRotation;
 
-         isAlive = (ObscuredBool)true;
+         isAlive = true;
 
          ToogleFlame(false);
 
@@ -114,18 +114,18 @@ public class PlaneController : MonoBehaviour
              totalGoalsInGame++;
 
              if(goal.visitId != 0)
-             	goalPointer = (ObscuredInt)1;
+             	goalPointer = 1;
          }           
 
-		 transform.localScale = (Vector3)planeSizeMin;
+		 transform.localScale = planeSizeMin;
 
 		 wrenchZone.transform.localScale = wrenchZone.transform.localScale * ScreenSizeSetter.reSizeVal;		
 
 	     laps = GlobalStates.ActiveLevel.Laps;
 
-	     if (laps == (ObscuredInt)0)
+	     if (laps == 0)
 	     {			
-		     laps = (ObscuredInt)1;
+		     laps = 1;
 	     }
 
 	     GUIGame.SetLapsText();
@@ -133,8 +133,6 @@ public class PlaneController : MonoBehaviour
          CheatCheck.SetCheatData();
 
          Invoke("LightCheck", 15f);
-
-         isPressingJoystick = false;
 
          isPressingJoystick = false;
 
@@ -223,14 +221,14 @@ public class PlaneController : MonoBehaviour
          BackButtonGame.DestroyQuitGame();
          GUIGame.ToogleCheckBoxKeepSpeed(false);
          
-       	 wrenchZone.transform.localPosition = (Vector2)new Vector2(-3f,10f);
+       	 wrenchZone.transform.localPosition = new Vector2(-3f,10f);
 
        	 if(GUIGame.IsSpeedOn())
-       		throttlePower = (float)dieSpeed;
+       		throttlePower = dieSpeed;
 
-       	 isUsingWrench = (ObscuredBool)false;
+       	 isUsingWrench = false;
          ToogleFlame(false);
-   		 isAlive = (ObscuredBool)true;
+   		 isAlive = true;
    		 isPressingThrottle = isPressing;
        }
 	}
@@ -268,7 +266,7 @@ public class PlaneController : MonoBehaviour
 
 	 	if (!initHaveUsedFirstThrottle)
 	 	{
-	 		initHaveUsedFirstThrottle = (ObscuredBool)true;
+	 		initHaveUsedFirstThrottle = true;
 
 			Invoke("SetHaveUsedFirstThrottleTrue", 0.5f);
 
@@ -283,14 +281,14 @@ public class PlaneController : MonoBehaviour
         flame.gameObject.SetActive(isVisible);
 
         if (isVisible)
-            flame.transform.localScale = new Vector3((float)dieSpeed / maxThrottle * 1.5f, flame.transform.localScale.y, flame.transform.localScale.z);
+            flame.transform.localScale = new Vector3(dieSpeed / maxThrottle * 1.5f, flame.transform.localScale.y, flame.transform.localScale.z);
 	}
 
 	public void	TurnOnWrenchMode()
 	{
-		isUsingWrench = (ObscuredBool)true;
+		isUsingWrench = true;
 
-		this.transform.position = (Vector3)dieVector;
+		this.transform.position = dieVector;
 
         if (GUIGame.IsSpeedOn())
         {
@@ -301,7 +299,7 @@ public class PlaneController : MonoBehaviour
             ToogleFlame(false);        
         }
 
-       wrenchZone.transform.position = (Vector3)dieVector;
+       wrenchZone.transform.position = dieVector;
 
        UsedWrenchesThisRun++;
 	}
@@ -342,7 +340,7 @@ public class PlaneController : MonoBehaviour
 
     private void SetHaveUsedFirstThrottleTrue()
     {
-        haveUsedFirstThrottle = (ObscuredBool)true;
+        haveUsedFirstThrottle = true;
     }
 
     public void DecThrottle()
@@ -374,17 +372,17 @@ public class PlaneController : MonoBehaviour
 	     // Always show ad
         AdHandler.ShowInterstitialInGame();
 
-        dieVector = (ObscuredVector3)transform.position;
+        dieVector = transform.position;
 
-		transform.position = (Vector2)new Vector2(-500,-500);		
+		transform.position = new Vector2(-500,-500);		
 
-		dieSpeed = (ObscuredFloat)throttlePower;
+		dieSpeed = throttlePower;
 
-		isAlive = (ObscuredBool)false;		
+		isAlive = false;		
 
         if(isDead)
         {
-            smokeRotation.StartSmokeAnim(ResetPositionData,(Vector3)this.dieVector);
+            smokeRotation.StartSmokeAnim(ResetPositionData,this.dieVector);
         }
         else
         {
@@ -393,9 +391,9 @@ public class PlaneController : MonoBehaviour
 
 		throttlePower = 0f;
 
-		haveUsedFirstThrottle = (ObscuredBool)false; 		
+		haveUsedFirstThrottle = false; 		
 
-        initHaveUsedFirstThrottle = (ObscuredBool)false;
+        initHaveUsedFirstThrottle = false;
 
         TimeKeeper.PauseTimer(false);
 
@@ -408,25 +406,25 @@ public class PlaneController : MonoBehaviour
 
 	public void PutPlaneInStartPosition()
 	{
-	    planeInctance.isAlive = (ObscuredBool)true;
+	    planeInctance.isAlive = true;
 
 	    laps = GlobalStates.ActiveLevel.Laps;
 
 	    TimeKeeper.ResetTimer();
 
-	    this.transform.localPosition = (Vector2)new Vector2((float)startX, (float)startY);
+	    this.transform.localPosition = new Vector2(startX, startY);
 
 	    this.transform.localRotation =startRotation;
 
-        transform.localScale = (Vector3)planeSizeMin;
+        transform.localScale = planeSizeMin;
 
-        UsedWrenchesThisRun = (ObscuredInt)0;
+        UsedWrenchesThisRun = 0;
 
-	    goalsEntredLastLap = (ObscuredInt)0;
+	    goalsEntredLastLap = 0;
 
-	    goalsEntredTotal = (ObscuredInt)0;
+	    goalsEntredTotal = 0;
 
-	    goalPointer = (ObscuredInt)1;
+	    goalPointer = 1;
 
 		PrepareGoals();
 
@@ -454,7 +452,7 @@ public class PlaneController : MonoBehaviour
         }
         else
         {
-            isAlive = (ObscuredBool)true;
+            isAlive = true;
             PutPlaneInStartPosition();
         }
 	}
@@ -472,7 +470,7 @@ public class PlaneController : MonoBehaviour
 
             CheatChecking();
 
-            isAlive = (ObscuredBool)false;
+            isAlive = false;
 
             throttlePower = 0f;
 
@@ -531,7 +529,7 @@ public class PlaneController : MonoBehaviour
     {
         foreach (Goal goal in listGoals)
         {
-            goal.isVisited = (ObscuredBool)false;
+            goal.isVisited = false;
         }        
     }
 
