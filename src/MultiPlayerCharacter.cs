@@ -142,8 +142,7 @@ public class MultiPlayerCharacter
 
     public static LevelResult GetActiveLevelResultLocal(int levelId)
     {
-        LevelResult lr = ProgressMultiPlayerLevels.Where(x => x.LevelId == levelId).SingleOrDefault();
-        return lr;
+        return ProgressMultiPlayerLevels.Where(x => x.LevelId == levelId).SingleOrDefault();
     }
 
     public static void ResetFriend()

@@ -16,9 +16,7 @@ public class ServerConstants
 
     public static string[] GetResponseStringArray(string rawServerString)
     {
-        char[] splitChar = new[] { ';' };
-        string[] responseStrings = rawServerString.Split(splitChar);
-        return responseStrings;
+        return rawServerString.Split(';');
     }
 
     public static int GetResponseCode(string stringResponseCode)
