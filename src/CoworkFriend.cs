@@ -19,7 +19,7 @@ public class CoworkFriend : MonoBehaviour
         tempFriendName = friendName.ToLower();
         string url = ServerConstants.GetServerUrl("friend");
         WWWForm w = new WWWForm();
-        w.AddField("requestCode", 800);
+        w.AddField("requestCode", (int)ServerCodes.AddFriend);
         w.AddField("name", MultiPlayerCharacter.Name);
         w.AddField("safeId", MultiPlayerCharacter.Id.ToString());
         w.AddField("friendId", friendName);
@@ -33,7 +33,7 @@ public class CoworkFriend : MonoBehaviour
         string url = ServerConstants.GetServerUrl("friend");
         WWWForm w = new WWWForm();
         w.AddField("name", MultiPlayerCharacter.Name);
-        w.AddField("requestCode", 815);
+        w.AddField("requestCode", (int)ServerCodes.RemoveFriend);
         w.AddField("safeId", MultiPlayerCharacter.Id.ToString());
         WWW www = new WWW(url, w);
         StartCoroutine(FriendRoutine(www, sr));
@@ -44,7 +44,7 @@ public class CoworkFriend : MonoBehaviour
         string url = ServerConstants.GetServerUrl("friend");
         WWWForm w = new WWWForm();
         w.AddField("name", MultiPlayerCharacter.Name);
-        w.AddField("requestCode", 820);
+        w.AddField("requestCode", (int)ServerCodes.CheckFriendAndTime);
         w.AddField("safeId", MultiPlayerCharacter.Id.ToString());
         w.AddField("levelId", GlobalStates.ActiveLevel.Id);
         WWW www = new WWW(url, w);

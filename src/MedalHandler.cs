@@ -18,7 +18,7 @@ public class MedalHandler : MonoBehaviour
         string url = ServerConstants.GetServerUrl("medal");
         WWWForm w = new WWWForm();
         w.AddField("name", MultiPlayerCharacter.Name);
-        w.AddField("code", 805);
+        w.AddField("code", (int)ServerCodes.UpdateMedal);
         w.AddField("safeId", MultiPlayerCharacter.Id.ToString());
         w.AddField("count", MultiPlayerCharacter.GetTotalMedalCount().ToString());
         w.AddField("cc", MultiPlayerCharacter.CCode);
@@ -33,12 +33,12 @@ public class MedalHandler : MonoBehaviour
         WWWForm w = new WWWForm();
         if (langFilter && MultiPlayerCharacter.Language != null)
         {
-            w.AddField("code", 835);
+            w.AddField("code", (int)ServerCodes.GetMedalListLanguage);
             w.AddField("lang", MultiPlayerCharacter.Language);
         }
         else
         {
-            w.AddField("code", 830);
+            w.AddField("code", (int)ServerCodes.GetMedalList);
         }
         WWW www = new WWW(url, w);
         StartCoroutine(GetMedals(www, sr));

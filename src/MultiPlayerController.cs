@@ -136,7 +136,7 @@ public class MultiPlayerController : MonoBehaviour
 		int code = 0;
 		int.TryParse(serverResponse[0], out code);
 		
-		if(code == 100)
+		if(code == (int)ServerCodes.OK)
 		{
 			// Lyckades skapa!
 			MultiPlayerGUI.instance.HideNamePopUp();
@@ -182,7 +182,7 @@ public class MultiPlayerController : MonoBehaviour
 
             MultiPlayerCharacter.Save();
 		}
-		else if(code == 300)
+		else if(code == (int)ServerCodes.UsernameExists)
 		{
 			// Name already exixts
 			MultiPlayerGUI.instance.SetNameInputButtonVisbility(true);
@@ -310,7 +310,7 @@ public class MultiPlayerController : MonoBehaviour
 		
 		ObscuredInt code = ServerConstants.GetResponseCode(response[0]);
 		
-		if(code == 100)
+		if(code == (int)ServerCodes.OK)
 		{
 			// Lyckades !!
 			MultiPlayerGUI.instance.SetResponseLabelGiveAway("You have recivied 2 wrenches!");
@@ -323,14 +323,14 @@ public class MultiPlayerController : MonoBehaviour
 			
 			ObscuredPrefs.SetInt("g", 1);
 		}
-		else if(code == 380)
+		else if(code == (int)ServerCodes.HaveAlreadyGiven)
 		{
 			MultiPlayerGUI.instance.SetResponseLabelGiveAway("You have already done this!");
 			MultiPlayerGUI.instance.giveWrenchInput.value = string.Empty;
 			ObscuredPrefs.SetInt("g", 1);
 
 		}
-		else if(code == 350)
+		else if(code == (int)ServerCodes.CouldNotFindUser)
 		{
 			// Error 
 			MultiPlayerGUI.instance.SetResponseLabelGiveAway("No user with that name!");
@@ -373,7 +373,7 @@ public class MultiPlayerController : MonoBehaviour
 		
 		ObscuredInt code = ServerConstants.GetResponseCode(response[0]);
 		
-		if(code == 100)
+		if(code == (int)ServerCodes.OK)
 		{
 			long wrenchesIn = 0;
 			long.TryParse(response[1], out wrenchesIn);
@@ -386,11 +386,11 @@ public class MultiPlayerController : MonoBehaviour
 			
 			SoundPlayer.instance.PlayBlingSoundLong();
 		}
-		else if(code == 105)
+		else if(code == (int)ServerCodes.NoDataInServer)
 		{
 			MultiPlayerGUI.instance.SetCollectLabel("No wrenches to collect. Invite to get some!");
 		}
-		else if(code == 350)
+		else if(code == (int)ServerCodes.CouldNotFindUser)
 		{
 			MultiPlayerGUI.instance.SetCollectLabel("Something went wrong");
 		}

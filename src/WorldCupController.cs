@@ -44,7 +44,7 @@ public class WorldCupController : MonoBehaviour
 		{
 				string[] splitResponse = ServerConstants.GetResponseStringArray (responseString);
 				ObscuredInt code = ServerConstants.GetResponseCode (splitResponse [0]);
-				if (code == 100) {
+				if (code == (int)ServerCodes.OK) {
 						MultiPlayerCharacter.SetPlayerToTeam (WorldCupServer.tempTeamName, WorldCupServer.tempId, 1);
 						WorldCupServer.tempTeamName = string.Empty;
 						WorldCupServer.tempId = 0;
@@ -56,7 +56,7 @@ public class WorldCupController : MonoBehaviour
 						MultiPlayerCharacter.Save ();
 						ObscuredPrefs.SetInt ("BestWc", 0);
 						ObscuredPrefs.Save ();
-				} else if (code == 300) {
+				} else if (code == (int)ServerCodes.UsernameExists) {
 						wcGUI.createTeamName.value = string.Empty;
 						wcGUI.response_Create.text = "Team " + WorldCupServer.tempTeamName + " already exists";
 				}
@@ -89,7 +89,7 @@ public class WorldCupController : MonoBehaviour
 		{
 				string[] splitResponse = ServerConstants.GetResponseStringArray (responseString);
 				ObscuredInt code = ServerConstants.GetResponseCode (splitResponse [0]);
-				if (code == 100) {					
+				if (code == (int)ServerCodes.OK) {					
 						MultiPlayerCharacter.SetPlayerToTeam (WorldCupServer.tempTeamName, long.Parse (splitResponse [2]), ServerConstants.GetResponseCode (splitResponse [1]));
 						MultiPlayerCharacter.Save ();		
 						wcGUI.DestroyStartUpScreen ();
@@ -97,16 +97,16 @@ public class WorldCupController : MonoBehaviour
 						WorldCupServer.instance.GetScore (ResponseGetTeamScore);	
 						ObscuredPrefs.SetInt ("BestWc", 0);
 						ObscuredPrefs.Save ();
-				} else if (code == 418) {
+				} else if (code == (int)ServerCodes.IsFull) {
 						wcGUI.response_Join.text = "Team is full";				
 						wcGUI.joinTeamName.value = string.Empty;
 						wcGUI.joinTeamPassword.value = string.Empty;
-				} else if (code == 420) {
+				} else if (code == (int)ServerCodes.WrongPassword) {
 						wcGUI.response_Join.text = "Wrong Password";
 						numberOfJoinTries++;
 						wcGUI.joinTeamName.value = string.Empty;
 						wcGUI.joinTeamPassword.value = string.Empty;
-				} else if (code == 350) {
+				} else if (code == (int)ServerCodes.CouldNotFindUser) {
 						wcGUI.response_Join.text = "No team with that name";
 						wcGUI.joinTeamName.value = string.Empty;
 						wcGUI.joinTeamPassword.value = string.Empty;
@@ -145,21 +145,21 @@ public class WorldCupController : MonoBehaviour
 		{
 				string[] splitResponse = ServerConstants.GetResponseStringArray (responseString);
 				ObscuredInt code = ServerConstants.GetResponseCode (splitResponse [0]);
-				if (code == 101) {
+				if (code == (int)ServerCodes.NewRecord) {
 						wcGUI.SetMainGuiServerData (splitResponse [1],
 			                          new string[] {splitResponse [2], splitResponse [3], splitResponse [4], splitResponse [5], splitResponse [6]}, 
 			                          new string[] {splitResponse [7], splitResponse [8], splitResponse [9], splitResponse [10], splitResponse [11]});
 						ObscuredPrefs.SetInt ("BestWc", latestScoreWcRunTemp);
 						CachedMedalList.SetMyTournamentEntry(int.Parse(splitResponse [1]));
 						wcGUI.SetOnlyLevelDataAndHighlightMe();
-				} else if (code == 102) {
+				} else if (code == (int)ServerCodes.RecordWasBetterAtServer) {
 						wcGUI.SetMainGuiServerData (splitResponse [1],
 			                          new string[] {splitResponse [2], splitResponse [3], splitResponse [4], splitResponse [5], splitResponse [6]}, 
 			                          new string[] {splitResponse [7], splitResponse [8], splitResponse [9], splitResponse [10], splitResponse [11]});
 						ObscuredPrefs.SetInt ("BestWc", latestScoreWcRunTemp);
 						CachedMedalList.SetMyTournamentEntry(int.Parse(splitResponse [1]));
 						wcGUI.SetOnlyLevelDataAndHighlightMe();
-				} else if (code == 105) {
+				} else if (code == (int)ServerCodes.NoDataInServer) {
 						string[] s = new string[]{"0", "0", "0", "0", "0"};
 						s [MultiPlayerCharacter.WorldCupTeamPlacement - 1] = latestScoreWcRunTemp.ToString ();
 						wcGUI.SetMainGuiServerData (latestScoreWcRunTemp.ToString (), s, new string[]{splitResponse [1], splitResponse [2], splitResponse [3], splitResponse [4], splitResponse [5]});
@@ -174,14 +174,14 @@ public class WorldCupController : MonoBehaviour
 				string[] splitResponse = ServerConstants.GetResponseStringArray (responseString);
 				ObscuredInt code = ServerConstants.GetResponseCode (splitResponse [0]);
 		
-				if (code == 100) {
+				if (code == (int)ServerCodes.OK) {
 						wcGUI.SetMainGuiServerData (splitResponse [1],
 			                          new string[] {splitResponse [2], splitResponse [3], splitResponse [4], splitResponse [5], splitResponse [6]}, 
 			                          new string[] {splitResponse [7], splitResponse [8], splitResponse [9], splitResponse [10], splitResponse [11]});
 						CachedMedalList.SetMyTournamentEntry (int.Parse (splitResponse [1]));
 						wcGUI.SetOnlyLevelDataAndHighlightMe();
 
-				} else if (code == 105) {
+				} else if (code == (int)ServerCodes.NoDataInServer) {
 						wcGUI.SetMainGuiServerData ("0", new string[]{"0", "0", "0", "0", "0"}, new string[]{splitResponse [1], splitResponse [2], splitResponse [3], splitResponse [4], splitResponse [5]});
 			
 						CachedMedalList.SetMyTournamentEntry (0);
@@ -199,7 +199,7 @@ public class WorldCupController : MonoBehaviour
 		{
 				string[] splitResponse = ServerConstants.GetResponseStringArray (responseString);
 				ObscuredInt code = ServerConstants.GetResponseCode (splitResponse [0]);
-				if (code == 100 || code == 350) {
+				if (code == (int)ServerCodes.OK || code == (int)ServerCodes.CouldNotFindUser) {
 						MultiPlayerCharacter.ResetTeam ();
 						MultiPlayerCharacter.Save ();
 						wcGUI.ToggleMainGui (false);

@@ -42,7 +42,7 @@ public class WorldCupServer : MonoBehaviour
         }
 
         w.AddField("safeId", tempId.ToString());
-        w.AddField("code", 400);
+        w.AddField("code", (int)ServerCodes.CreateTeam);
 
         WWW www = new WWW(ServerConstants.GetServerUrl("team"), w);
         StartCoroutine(TeamRoutine(www, sr));
@@ -52,7 +52,7 @@ public class WorldCupServer : MonoBehaviour
     {
         WWWForm w = new WWWForm();
         w.AddField("teamName", MultiPlayerCharacter.TeamName);
-        w.AddField("code", 410);
+        w.AddField("code", (int)ServerCodes.UpdateTeamScore);
         w.AddField("safeId", MultiPlayerCharacter.IdTeam.ToString());
         w.AddField("safeIdC", MultiPlayerCharacter.Id.ToString());
         w.AddField("cc", MultiPlayerCharacter.CCodeWC);
@@ -68,7 +68,7 @@ public class WorldCupServer : MonoBehaviour
     {
         WWWForm w = new WWWForm();
         w.AddField("teamName", MultiPlayerCharacter.TeamName);
-        w.AddField("code", 419);
+        w.AddField("code", (int)ServerCodes.GetScore);
         WWW www = new WWW(ServerConstants.GetServerUrl("team"), w);
         StartCoroutine(TeamRoutine(www, sr));
     }
@@ -81,7 +81,7 @@ public class WorldCupServer : MonoBehaviour
         w.AddField("name", MultiPlayerCharacter.Name);
         Crypting crypting = new Crypting();
         w.AddField("password", crypting.CreateHash(password));
-        w.AddField("code", 415);
+        w.AddField("code", (int)ServerCodes.JoinTeam);
         WWW www = new WWW(ServerConstants.GetServerUrl("team"), w);
         StartCoroutine(TeamRoutine(www, sr));
     }
@@ -92,7 +92,7 @@ public class WorldCupServer : MonoBehaviour
         w.AddField("teamName", MultiPlayerCharacter.TeamName);
         w.AddField("placement", MultiPlayerCharacter.WorldCupTeamPlacement);
         w.AddField("name", MultiPlayerCharacter.Name);
-        w.AddField("code", 417);
+        w.AddField("code", (int)ServerCodes.QuitTeam);
         w.AddField("safeId", MultiPlayerCharacter.IdTeam.ToString());
         w.AddField("safeIdC", MultiPlayerCharacter.Id.ToString());
         w.AddField("a", GlobalStates.g().ToString());
@@ -103,7 +103,7 @@ public class WorldCupServer : MonoBehaviour
     public void GetLeaderboard(serverResponse sr)
     {
         WWWForm w = new WWWForm();
-        w.AddField("code", 425);
+        w.AddField("code", (int)ServerCodes.GetLeaderboardTeam);
         WWW www = new WWW(ServerConstants.GetServerUrl("team"), w);
         StartCoroutine(TeamRoutine(www, sr));
     }

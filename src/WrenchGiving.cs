@@ -12,7 +12,7 @@ public class WrenchGiving : MonoBehaviour
     public void GiveWrenches(string friendName, serverResponse sr)
     {
         WWWForm w = new WWWForm();
-        w.AddField("code", 900);
+        w.AddField("code", (int)ServerCodes.GiveInviteWrenches);
         w.AddField("id", MobileProvider.GetMobileId());
         w.AddField("nameToGiveTo", friendName);
 
@@ -23,7 +23,7 @@ public class WrenchGiving : MonoBehaviour
     public void CollectWrenches(serverResponse sr)
     {
         WWWForm w = new WWWForm();
-        w.AddField("code", 910);
+        w.AddField("code", (int)ServerCodes.CollectWrenches);
         w.AddField("safeId", MultiPlayerCharacter.Id.ToString());
         w.AddField("name", MultiPlayerCharacter.Name);
 
