@@ -5,7 +5,7 @@ using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
-// Jobs 17-26 (the game scene) through the host, then the rules they rest on.
+// The game scene through the host, then the rules it rests on.
 public class GameJobsTests
 {
     static readonly string[] Level1 = { "press ButtonPlay", "press 1", "press ButtonOkTutorial1", "press ButtonOkTutorialKill" };
@@ -51,7 +51,7 @@ public class GameJobsTests
     }
 
     [Fact]
-    public void Job17_Fly()
+    public void Flying()
     {
         string o = Harness.Play(Harness.Commands(Level1, "down Throttle", "wait 0.5", "show", "up Throttle",
             "down JoystickLeft", "drag JoystickLeft 0 50", "down Throttle", "wait 1", "show",
@@ -68,7 +68,7 @@ public class GameJobsTests
     }
 
     [Fact]
-    public void Job18_Clock()
+    public void Clock()
     {
         string o = Harness.Play(Harness.Commands(Level1, Fly, Goals, "wait 3.5", "press Button_MainMenu", "press ButtonOkFreewrench",
             "press 5", "show", "press mark0", Fly, "wait 2", "show", "press mark1", "wait 7", "show", "wait 4", "show", "wait 5", "show",
@@ -87,7 +87,7 @@ public class GameJobsTests
     }
 
     [Fact]
-    public void Job19_Crash()
+    public void Crashing()
     {
         var script = new List<string>(Harness.Commands(Level1, Fly, "up Throttle", "wait 3", "show", "press DieSPButton", "show", "press mark1"));
         string[] killers = { "Pole", "Tower", "ScreenEnd", "MovingPole" };
@@ -106,7 +106,7 @@ public class GameJobsTests
     }
 
     [Fact]
-    public void Job20_RepairWithWrench()
+    public void RepairWithWrench()
     {
         string o = Harness.Play(Harness.Commands(Level1, "down JoystickLeft", "drag JoystickLeft 0 50", "down Throttle", "wait 1",
             "show", Crash, "show", "press Wrenchbutton", "show", "press mark1",
@@ -138,7 +138,7 @@ public class GameJobsTests
     }
 
     [Fact]
-    public void Job21_SinglePlayerLevelCleared()
+    public void SinglePlayerLevelCleared()
     {
         string name = Harness.UniqueName("sp");
         string o = Harness.Play(Harness.Commands(Name(name), "press ButtonSinglePlayer", "press 1", "press ButtonOkTutorial1", "press ButtonOkTutorialKill",
@@ -160,7 +160,7 @@ public class GameJobsTests
     }
 
     [Fact]
-    public void Job22_CoopLevelCleared()
+    public void CoopLevelCleared()
     {
         string mate = Harness.UniqueName("mate"), me = Harness.UniqueName("me"), mateFolder = Harness.NewSaveFolder();
         Harness.PlayIn(mateFolder, Harness.Commands(Name(mate), "press 1001", "press ButtonOkTutorial1", "press ButtonOkTutorialKill", Fly, Goals, "wait 1", "press OkTutCowork"));
@@ -216,7 +216,7 @@ public class GameJobsTests
     }
 
     [Fact]
-    public void Job23_BuyWrenches()
+    public void BuyWrenches()
     {
         string o = Harness.Play(Harness.Commands(Level1, Crash, "press BuyWrenches", "show", "press mark1", "press 20", "press 500",
             "press BuyWrenchClose", "show"));
@@ -229,7 +229,7 @@ public class GameJobsTests
     }
 
     [Fact]
-    public void Job24_InGameQuit()
+    public void InGameQuit()
     {
         string o = Harness.Play(Harness.Commands(Level1, Fly, "key escape", "show", "press mark1", Crash, "press Wrenchbutton",
             "key escape", "show", "press mark2", "press Button_NoQuit", "show", "press mark3", "key escape", "press Button_YesQuit", "show"));
@@ -243,7 +243,7 @@ public class GameJobsTests
     }
 
     [Fact]
-    public void Job25_Tutorials()
+    public void Tutorials()
     {
         string folder = Harness.NewSaveFolder();
         string o = Harness.PlayIn(folder, Harness.Commands("press ButtonPlay", "press 1", "show", "press ButtonOkTutorial1", "show",
@@ -282,13 +282,13 @@ public class GameJobsTests
     }
 }
 
-// The rules of jobs 22, 23 and 26 called in this process.
+// The cheat check, co-op medal and wrench pack rules called in this process.
 [Collection("InProcess")]
 public class GameJobsInProcessTests
 {
     // A mismatch writes the cheat code for the level's kind; a registered obstacle path is fine.
     [Fact]
-    public void Job26_CheatChecks()
+    public void CheatChecks()
     {
         InProcess.Init();
         Level before = GlobalStates.ActiveLevel;

@@ -5,7 +5,7 @@ using System.IO;
 using System.Net.Http;
 using Xunit;
 
-// Jobs 1-6 and 31 (main menu, save and load) through the start; in-process ones below.
+// The main menu, save and load through the start; in-process ones below.
 public class MenuJobsTests
 {
     const string Daily = "label_dailyWrench: Daily bonus! You got a free wrench";
@@ -30,7 +30,7 @@ public class MenuJobsTests
     };
 
     [Fact]
-    public void Job01_FirstStart()
+    public void FirstStart()
     {
         string o = Harness.Play("show", "press ButtonPlay", "press Profile", "show", "press ButtonTopList", "press TopListLang", "show");
         Assert.Contains("button ButtonPlay (enabled)", o);
@@ -41,7 +41,7 @@ public class MenuJobsTests
 
     // Not on the first multiplayer visit, not before tutorial 1 was closed, then once a day (kept over a restart).
     [Fact]
-    public void Job02_DailyWrench()
+    public void DailyWrench()
     {
         string f = Harness.NewSaveFolder();
         string[] s = Parts(Harness.PlayIn(f,
@@ -62,7 +62,7 @@ public class MenuJobsTests
     }
 
     [Fact]
-    public void Job03_SettingsSoundKeptContactAndBack()
+    public void SettingsSoundKeptContactAndBack()
     {
         string f = Harness.NewSaveFolder();
         string[] s = Parts(Harness.PlayIn(f,
@@ -83,7 +83,7 @@ public class MenuJobsTests
     }
 
     [Fact]
-    public void Job04_DeletePilot()
+    public void DeletePilot()
     {
         string f = Harness.NewSaveFolder();
         string name = Harness.UniqueName("del");
@@ -99,7 +99,7 @@ public class MenuJobsTests
 
     // Escape opens and closes the dialog, No closes it (Escape opens it again), Yes quits.
     [Fact]
-    public void Job05_QuitDialogOnEscape()
+    public void QuitDialogOnEscape()
     {
         string[] s = Parts(Harness.Play(Harness.NewSaveFolder(),
             "key escape", "show", "help",
@@ -117,7 +117,7 @@ public class MenuJobsTests
 
     // A medal won while the server is unreachable is kept and sent at the next start.
     [Fact]
-    public void Job06_MedalResend()
+    public void MedalResend()
     {
         string f = Harness.NewSaveFolder();
         string name = Harness.UniqueName("0resend"); // a leading 0 lists it first among equal counts (the list holds 100)
@@ -131,7 +131,7 @@ public class MenuJobsTests
     }
 
     [Fact]
-    public void Job31_SaveAndLoad()
+    public void SaveAndLoad()
     {
         string f = Harness.NewSaveFolder();
         string name = Harness.UniqueName("save");
@@ -168,7 +168,7 @@ public class MenuJobsTestsInProcess
 {
     // Every second call saves; the pilot's team and teammate come back with the load.
     [Fact]
-    public void Job31_DelayedSaveTwoSavesEverySecondCall()
+    public void DelayedSaveTwoSavesEverySecondCall()
     {
         InProcess.Init();
         string file = Path.Combine(StandIn.Engine.DataPath, "dab.dat");
@@ -212,7 +212,7 @@ public class MenuJobsTestsInProcess
 
     // The answer is cached per code: a second code gets its own name.
     [Fact]
-    public void Job32_CountryCodeConverter()
+    public void CountryCodeToFullName()
     {
         Assert.Equal("Afghanistan", CountryCodeConverter.ConvertToFullName("AF"));
         Assert.Equal("Sweden", CountryCodeConverter.ConvertToFullName("SE"));

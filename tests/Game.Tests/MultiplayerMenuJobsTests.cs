@@ -6,7 +6,7 @@ using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
 using Xunit;
 
-// Jobs 7-16 (the multiplayer menu) through the host. In the InProcess collection because a few tests
+// The multiplayer menu through the host. In the InProcess collection because a few tests
 // prepare or read a save folder's prefs through the prefs classes (StandIn.Engine.DataPath is shared).
 [Collection("InProcess")]
 public class MultiplayerMenuJobsTests
@@ -62,7 +62,7 @@ public class MultiplayerMenuJobsTests
     }
 
     [Fact]
-    public void Job07_SinglePlayerMissions()
+    public void SinglePlayerMissions()
     {
         string output = Harness.Play(Harness.Commands("press ButtonPlay", "show", ClearMission1, "show", "press 6", "press 2", "show"));
         Assert.Contains("button 1 (enabled)\nbutton 2 (disabled)", output);
@@ -73,7 +73,7 @@ public class MultiplayerMenuJobsTests
     }
 
     [Fact]
-    public void Job08_CoopChallenges()
+    public void CoopChallenges()
     {
         string name = Harness.UniqueName("co");
         string output = Harness.Play(Harness.Commands("press ButtonPlay", "press ButtonChallanges", "show", "type NameInput " + name, "press ButtonOkName", "show", "press 1001", "show"));
@@ -86,7 +86,7 @@ public class MultiplayerMenuJobsTests
     }
 
     [Fact]
-    public void Job09_NameAPilot()
+    public void NameAPilot()
     {
         string name = Harness.UniqueName("aa");
         Harness.Play(Harness.Commands(ClearMission1, Name(name)));
@@ -100,7 +100,7 @@ public class MultiplayerMenuJobsTests
     }
 
     [Fact]
-    public void Job10_Leaderboards()
+    public void Leaderboards()
     {
         string name = Harness.UniqueName("aa");
         string output = Harness.Play(Harness.Commands("press ButtonPlay", Name(name), "press ButtonSinglePlayer", ClearMission1.Skip(1), "press ButtonTopList", "show",
@@ -115,7 +115,7 @@ public class MultiplayerMenuJobsTests
     }
 
     [Fact]
-    public void Job11_Profile()
+    public void Profile()
     {
         string name = Harness.UniqueName("pr");
         string output = Harness.Play(Harness.Commands("press ButtonPlay", Name(name), "press Profile", "show"));
@@ -125,7 +125,7 @@ public class MultiplayerMenuJobsTests
     }
 
     [Fact]
-    public void Job12_GiveAWrench()
+    public void GiveAWrench()
     {
         string friend = Harness.UniqueName("fr");
         Assert.Equal("100", Server("flyinggame", "name=" + friend + "&lang=English"));
@@ -138,7 +138,7 @@ public class MultiplayerMenuJobsTests
     }
 
     [Fact]
-    public void Job13_CollectWrenches()
+    public void CollectWrenches()
     {
         string folder = Harness.NewSaveFolder(), name = Harness.UniqueName("cl");
         Harness.PlayIn(folder, Harness.Commands("press ButtonPlay", Name(name)));
@@ -152,7 +152,7 @@ public class MultiplayerMenuJobsTests
     // Prepared: the prefs of a player who saw the first daily pop-up on an earlier day (the rate part shows
     // from the second one on; the server's clock cannot be moved a day, and a new folder's first check gives the wrench).
     [Fact]
-    public void Job14_Rate()
+    public void Rate()
     {
         string folder = Harness.NewSaveFolder();
         InFolder(folder, () => { PlayerPrefs.SetInt("FirstWrench", 1); PlayerPrefs.SetInt("Tut1", 1); PlayerPrefs.SetInt("FirstPopUp", 1); return 0; });
@@ -167,7 +167,7 @@ public class MultiplayerMenuJobsTests
     // Prepared: the prefs of a player whose best score was from another week's level (the server's week
     // cannot be moved). The update pop-up is not reachable: week % 12 always names a level 5001..5012.
     [Fact]
-    public void Job15_WeeklyWorldCup()
+    public void WeeklyWorldCup()
     {
         int week = int.Parse(Server("date")) % 12;
         if (week == 0) week = 12;
@@ -181,7 +181,7 @@ public class MultiplayerMenuJobsTests
     }
 
     [Fact]
-    public void Job16_BackToMainMenu()
+    public void BackToMainMenu()
     {
         string output = Harness.Play(Harness.Commands("press ButtonPlay", "press ButtonBack", "show", "press ButtonPlay", "key escape", "show",
             "press ButtonPlay", "press ButtonChallanges", "type NameInput null", "press ButtonOkName", "key escape", "show"));
@@ -246,7 +246,7 @@ public class MultiplayerMenuJobsTests
         Assert.Contains(". " + name + " [-]", names[2]);
     }
 
-    // Mend of SetTriedCreatingCharacterResponse (it checked medalEntrysGlobal twice): a pilot with a medal, named
+    // SetTriedCreatingCharacterResponse updates each cached list on its own: a pilot with a medal, named
     // while the language list is cached and the world list is empty, shows green in the cached language list.
     // In-process: through the host the world list is always fetched with the leaderboard tab, so it is never
     // empty there; the scene is the host's own (Scenes.Load), the lists are set as a failed world fetch leaves them.

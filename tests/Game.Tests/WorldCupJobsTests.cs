@@ -6,7 +6,7 @@ using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
 
-// Jobs 27-30 (World Cup team, score, team leaderboard, sharing) through the host, then their rules.
+// The World Cup (team, score, team leaderboard) and sharing through the host, then their rules.
 public class WorldCupJobsTests
 {
     static readonly string[] Enter = { "press ButtonPlay", "press ButtonChallanges", "press ButtonWorldCup", "wait 0.1" };
@@ -66,7 +66,7 @@ public class WorldCupJobsTests
     }
 
     [Fact]
-    public void Job27_Team()
+    public void Team()
     {
         string team = Harness.UniqueName("team"), a = Harness.UniqueName("pa"), b = Harness.UniqueName("pb");
         string fa = Harness.NewSaveFolder(), fb = Harness.NewSaveFolder();
@@ -87,7 +87,7 @@ public class WorldCupJobsTests
     }
 
     [Fact]
-    public void Job28_Score()
+    public void Score()
     {
         string team = Harness.UniqueName("team"), a = Harness.UniqueName("pa"), b = Harness.UniqueName("pb");
         string fa = Harness.NewSaveFolder(), fb = Harness.NewSaveFolder();
@@ -114,7 +114,7 @@ public class WorldCupJobsTests
     }
 
     [Fact]
-    public void Job29_TeamLeaderboard()
+    public void TeamLeaderboard()
     {
         string team = Harness.UniqueName("team"), team2 = Harness.UniqueName("team"), a = Harness.UniqueName("pa");
         string fa = Harness.NewSaveFolder();
@@ -138,7 +138,7 @@ public class WorldCupJobsTests
     }
 
     [Fact]
-    public void Job30_Share()
+    public void Share()
     {
         const string store = "https://play.google.com/store/apps/details?id=com.lanlador.trickypilotplanes";
         const string tweet = "[open] http://twitter.com/intent/tweet?text=";
