@@ -56,15 +56,15 @@ MenuScene
     static void Menu()
     {
         GameObject root = StandIn.Tree.Build(MenuTree);
-        MainMenuController mmc = C<MainMenuController>(root, "WorldScript");
-        mmc.logoGameObject1 = F(root, "Logo");
-        mmc.logoGameObject2 = F(root, "Logo2");
-        mmc.buttonsMainMenu = F(root, "ButtonsMainMenu");
-        mmc.settingsGameObject = F(root, "Settings");
-        mmc.contactGameObject = F(root, "Contact");
-        mmc.toogleSound = C<UIToggle>(root, "SoundToggle");
-        mmc.QuitGameGUI = F(root, "QuitGame");
-        C<GUITweening>(root, "WorldScript").logoGameObject = F(root, "Logo");
+        MainMenuController mmc = Get<MainMenuController>(root, "WorldScript");
+        mmc.logoGameObject1 = Find(root, "Logo");
+        mmc.logoGameObject2 = Find(root, "Logo2");
+        mmc.buttonsMainMenu = Find(root, "ButtonsMainMenu");
+        mmc.settingsGameObject = Find(root, "Settings");
+        mmc.contactGameObject = Find(root, "Contact");
+        mmc.toogleSound = Get<UIToggle>(root, "SoundToggle");
+        mmc.QuitGameGUI = Find(root, "QuitGame");
+        Get<GUITweening>(root, "WorldScript").logoGameObject = Find(root, "Logo");
 
         Click(root, "ButtonPlay", mmc.LoadMultiPlayerLevel);
         Click(root, "ButtonSettings", mmc.SetMenuSetting);
@@ -74,7 +74,7 @@ MenuScene
         Click(root, "ButtonDeletePilot", mmc.DeleteCharacter);
         Click(root, "ButtonQuitYes", mmc.QuitGame);
         Click(root, "ButtonQuitNo", mmc.DestroyQuitGame);
-        C<UIToggle>(root, "SoundToggle").onChange.Add(mmc.ToogleSound);
+        Get<UIToggle>(root, "SoundToggle").onChange.Add(mmc.ToogleSound);
     }
 
     // MultiPlayerGUI (UI Root) and SoundPlayer start before MultiPlayerController (last).
@@ -137,51 +137,51 @@ MultiPlayerScene
         GameObject root = StandIn.Tree.Build(MultiPlayerTree.Replace("{0}", single.ToString()).Replace("{1}", coop.ToString()));
         Clips(root);
 
-        MultiPlayerGUI gui = C<MultiPlayerGUI>(root, "UI Root");
-        gui.uiRoot = F(root, "UI Root");
-        gui.giveWrenchInput = C<UIInput>(root, "GiveWrenchInput");
-        gui.GUIChallanges = F(root, "GUIChallanges");
-        gui.GUIChallangesMissionHolder = F(root, "MissionHolderChallanges");
-        gui.GUISinglePlayer = F(root, "GUISinglePlayer");
-        gui.GUIProfile = F(root, "GUIProfile");
-        gui.topLists = F(root, "TopLists");
-        gui.missionHolderChallangesButton = F(root, "ButtonChallanges");
-        gui.missionHolderSinglePlayerButton = F(root, "ButtonSinglePlayer");
-        gui.topListButton = F(root, "ButtonTopList");
-        gui.profileButton = F(root, "Profile");
-        gui.guiToplist = C<GUITopList>(root, "TopLists");
-        gui.ButtonGlobalList = F(root, "TopListAll");
-        gui.ButtonLocalList = F(root, "TopListLang");
-        gui.ButtonTeamList = F(root, "TopListTeam");
-        gui.MedalInTopList = F(root, "MedalInTopList");
-        gui.TrophyInMedalList = F(root, "TrophyInMedalList");
-        gui.langExplaination = F(root, "LangExplaination");
-        gui.backButton = C<UIButton>(root, "ButtonBack");
-        gui.medalCount = C<UILabel>(root, "MedalCount");
-        gui.listTopLabel = C<UILabel>(root, "ListTopLabel");
-        gui.responseLabelGiveAway = C<UILabel>(root, "GiveAwayResponse");
-        gui.collectLabel = C<UILabel>(root, "CollectResponse");
-        gui.nameProfile = C<UILabel>(root, "NameProfile");
-        gui.teamProfile = C<UILabel>(root, "TeamProfile");
-        gui.coworkProfile = C<UILabel>(root, "CoworkProfile");
-        gui.wrenchesProfile = C<UILabel>(root, "WrenchesProfile");
-        gui.promoteWrenchesLabel = C<UILabel>(root, "PromoteWrenches");
+        MultiPlayerGUI gui = Get<MultiPlayerGUI>(root, "UI Root");
+        gui.uiRoot = Find(root, "UI Root");
+        gui.giveWrenchInput = Get<UIInput>(root, "GiveWrenchInput");
+        gui.GUIChallanges = Find(root, "GUIChallanges");
+        gui.GUIChallangesMissionHolder = Find(root, "MissionHolderChallanges");
+        gui.GUISinglePlayer = Find(root, "GUISinglePlayer");
+        gui.GUIProfile = Find(root, "GUIProfile");
+        gui.topLists = Find(root, "TopLists");
+        gui.missionHolderChallangesButton = Find(root, "ButtonChallanges");
+        gui.missionHolderSinglePlayerButton = Find(root, "ButtonSinglePlayer");
+        gui.topListButton = Find(root, "ButtonTopList");
+        gui.profileButton = Find(root, "Profile");
+        gui.guiToplist = Get<GUITopList>(root, "TopLists");
+        gui.ButtonGlobalList = Find(root, "TopListAll");
+        gui.ButtonLocalList = Find(root, "TopListLang");
+        gui.ButtonTeamList = Find(root, "TopListTeam");
+        gui.MedalInTopList = Find(root, "MedalInTopList");
+        gui.TrophyInMedalList = Find(root, "TrophyInMedalList");
+        gui.langExplaination = Find(root, "LangExplaination");
+        gui.backButton = Get<UIButton>(root, "ButtonBack");
+        gui.medalCount = Get<UILabel>(root, "MedalCount");
+        gui.listTopLabel = Get<UILabel>(root, "ListTopLabel");
+        gui.responseLabelGiveAway = Get<UILabel>(root, "GiveAwayResponse");
+        gui.collectLabel = Get<UILabel>(root, "CollectResponse");
+        gui.nameProfile = Get<UILabel>(root, "NameProfile");
+        gui.teamProfile = Get<UILabel>(root, "TeamProfile");
+        gui.coworkProfile = Get<UILabel>(root, "CoworkProfile");
+        gui.wrenchesProfile = Get<UILabel>(root, "WrenchesProfile");
+        gui.promoteWrenchesLabel = Get<UILabel>(root, "PromoteWrenches");
 
         GUITopList top = gui.guiToplist;
-        top.topListLabel = C<UILabel>(root, "TopListNames");
-        top.medalListLabel = C<UILabel>(root, "TopListMedals");
-        top.noNameLabel = C<UILabel>(root, "NoNameLabel");
-        top.ScrollView = F(root, "Scroll View");
+        top.topListLabel = Get<UILabel>(root, "TopListNames");
+        top.medalListLabel = Get<UILabel>(root, "TopListMedals");
+        top.noNameLabel = Get<UILabel>(root, "NoNameLabel");
+        top.ScrollView = Find(root, "Scroll View");
 
-        MultiPlayerController mpc = C<MultiPlayerController>(root, "MultiPlayerController");
+        MultiPlayerController mpc = Get<MultiPlayerController>(root, "MultiPlayerController");
         // Medal marks start hidden: MultiPlayerGUI shows them on cleared missions only.
-        foreach (Transform t in F(root, "MissionHolder").transform)
+        foreach (Transform t in Find(root, "MissionHolder").transform)
         {
             GameObject button = t.gameObject;
             button.GetComponent<UIButton>().onClick.Add(() => gui.StartMission(button));
             t.Find("finishiedMedal").GetComponent<UISprite>().color = new Color(1f, 1f, 1f, 0f);
         }
-        foreach (Transform t in F(root, "MissionHolderChallanges").transform)
+        foreach (Transform t in Find(root, "MissionHolderChallanges").transform)
         {
             GameObject button = t.gameObject;
             button.GetComponent<UIButton>().onClick.Add(() => mpc.StartMultiPlayerMission(button));
@@ -236,7 +236,7 @@ GameScene
         GameObject root = StandIn.Tree.Build(GameTree);
         Clips(root);
 
-        F(root, "Plane").transform.localPosition = new Vector3(-4f, 0f, 0f);
+        Find(root, "Plane").transform.localPosition = new Vector3(-4f, 0f, 0f);
         Place(root, "Goal1", -1f, 1f);
         Place(root, "Goal2", 2f, 1f);
         Place(root, "Goal3", 4f, -1f);
@@ -244,35 +244,35 @@ GameScene
         Place(root, "Tower", 2f, 3f);
         Place(root, "ScreenEnd", 8.5f, 0f);
         Place(root, "MovingPole", -2f, -3f);
-        C<Goal>(root, "Goal1").visitId = 1;
-        C<Goal>(root, "Goal2").visitId = 2;
-        C<Goal>(root, "Goal3").visitId = 3;
-        C<Killer>(root, "Pole").deathType = DeathType.Pole;
-        C<Killer>(root, "Tower").deathType = DeathType.Tower;
-        C<Killer>(root, "ScreenEnd").deathType = DeathType.ScreenEnd;
-        C<Killer>(root, "MovingPole").deathType = DeathType.Pole;
-        LinearMovment mover = C<LinearMovment>(root, "MovingPole");
+        Get<Goal>(root, "Goal1").visitId = 1;
+        Get<Goal>(root, "Goal2").visitId = 2;
+        Get<Goal>(root, "Goal3").visitId = 3;
+        Get<Killer>(root, "Pole").deathType = DeathType.Pole;
+        Get<Killer>(root, "Tower").deathType = DeathType.Tower;
+        Get<Killer>(root, "ScreenEnd").deathType = DeathType.ScreenEnd;
+        Get<Killer>(root, "MovingPole").deathType = DeathType.Pole;
+        LinearMovment mover = Get<LinearMovment>(root, "MovingPole");
         mover.pointList = new List<Vector2> { new Vector2(-2f, -3f), new Vector2(-2f, -1.5f) };
         mover.speed = 1f;
 
-        ThrottleButton throttle = C<ThrottleButton>(root, "Throttle");
-        throttle.infoLabelGameObject = F(root, "ThrottleInfo");
-        throttle.infoLabel = C<UILabel>(root, "ThrottleInfo");
+        ThrottleButton throttle = Get<ThrottleButton>(root, "Throttle");
+        throttle.infoLabelGameObject = Find(root, "ThrottleInfo");
+        throttle.infoLabel = Get<UILabel>(root, "ThrottleInfo");
 
-        GUIGame gui = C<GUIGame>(root, "GUI");
-        gui.poleCountLabel = C<UILabel>(root, "poleCountLabel");
-        C<UIToggle>(root, "KeepSpeedCheckBox").onChange.Add(gui.ToogleFlame);
+        GUIGame gui = Get<GUIGame>(root, "GUI");
+        gui.poleCountLabel = Get<UILabel>(root, "poleCountLabel");
+        Get<UIToggle>(root, "KeepSpeedCheckBox").onChange.Add(gui.ToogleFlame);
 
-        WorldCupController wc = C<WorldCupController>(root, "WorldCup");
-        wc.wcGUI = C<WorldCupGUI>(root, "WorldCup");
-        wc.wcGUI.MainMenuButton = F(root, "Menubutton");
-        C<GameController>(root, "GameController").worldCupController = wc;
+        WorldCupController wc = Get<WorldCupController>(root, "WorldCup");
+        wc.wcGUI = Get<WorldCupGUI>(root, "WorldCup");
+        wc.wcGUI.MainMenuButton = Find(root, "Menubutton");
+        Get<GameController>(root, "GameController").worldCupController = wc;
     }
 
     // SoundPlayer's clips: blank placeholders named after its fields (no sound files here).
     static void Clips(GameObject root)
     {
-        SoundPlayer player = C<SoundPlayer>(root, "SoundPlayer");
+        SoundPlayer player = Get<SoundPlayer>(root, "SoundPlayer");
         foreach (FieldInfo field in typeof(SoundPlayer).GetFields())
             if (field.FieldType == typeof(AudioClip))
                 field.SetValue(player, new AudioClip { name = field.Name });
@@ -280,11 +280,11 @@ GameScene
 
     static void Place(GameObject root, string name, float x, float y)
     {
-        F(root, name).transform.localPosition = new Vector3(x, y, 0f);
+        Find(root, name).transform.localPosition = new Vector3(x, y, 0f);
     }
 
     // An object of that name under root (inactive ones too); the scene text above must hold it.
-    static GameObject F(GameObject root, string name)
+    static GameObject Find(GameObject root, string name)
     {
         GameObject found = FindOrNull(root, name);
         if (found == null)
@@ -305,9 +305,9 @@ GameScene
         return null;
     }
 
-    static T C<T>(GameObject root, string name) where T : Component
+    static T Get<T>(GameObject root, string name) where T : Component
     {
-        T c = F(root, name).GetComponent<T>();
+        T c = Find(root, name).GetComponent<T>();
         if (c == null)
             throw new InvalidOperationException(name + " has no " + typeof(T).Name);
         return c;
@@ -315,6 +315,6 @@ GameScene
 
     static void Click(GameObject root, string name, Action handler)
     {
-        C<UIButton>(root, name).onClick.Add(handler);
+        Get<UIButton>(root, name).onClick.Add(handler);
     }
 }

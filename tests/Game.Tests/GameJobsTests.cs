@@ -22,10 +22,10 @@ public class GameJobsTests
     static List<float[]> Planes(string output)
     {
         return Regex.Matches(output, @"plane at (-?\d+) (-?\d+) \(throttle (-?[\d.]+)\) size ([\d.]+), engine volume (-?[\d.]+) pitch (-?[\d.]+)")
-            .Select(m => m.Groups.Cast<Group>().Skip(1).Select(g => F(g.Value)).ToArray()).ToList();
+            .Select(m => m.Groups.Cast<Group>().Skip(1).Select(g => ParseFloat(g.Value)).ToArray()).ToList();
     }
 
-    static float F(string s)
+    static float ParseFloat(string s)
     {
         return float.Parse(s, CultureInfo.InvariantCulture);
     }
@@ -191,13 +191,13 @@ public class GameJobsTests
         Assert.Matches(@"^label label_searchResult: \r?$", search.Split('\n').First(l => l.Contains("label_searchResult")));
         Assert.Contains("label label_searchResult: No pilot with that name", search);
         string own = Regex.Match(o, @"Your best: ([\d.]+)").Groups[1].Value;
-        Assert.True(F(own) < 15f, "alone under 15");
+        Assert.True(ParseFloat(own) < 15f, "alone under 15");
 
         string withMate = Part(o, "mark2", "mark3");
         Assert.Contains("label label_FriendBestTime_desc: Teammate " + mate + ":", withMate);
-        float mateTime = F(Regex.Match(withMate, @"label_FriendBestTime: ([\d.]+)").Groups[1].Value);
+        float mateTime = ParseFloat(Regex.Match(withMate, @"label_FriendBestTime: ([\d.]+)").Groups[1].Value);
         Assert.True(mateTime > 30f);
-        Assert.Contains("label label_TotalTime: " + (F(own) + mateTime).ToString(), withMate);
+        Assert.Contains("label label_TotalTime: " + (ParseFloat(own) + mateTime).ToString(), withMate);
         Assert.Contains("label GainedWrench: +1 wrench", withMate);
         Assert.Contains("button Button_Removefriend (enabled)", withMate);
         string removed = After(o, "mark3");
